@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CustomLocalNotification{
+	public int timeFromStart;
+	public string message;
+	
+}

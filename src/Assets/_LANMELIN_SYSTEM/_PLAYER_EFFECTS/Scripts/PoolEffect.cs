@@ -1,0 +1,15 @@
+using UnityEngine;
+/// <summary>
+/// Provide the functionality of an effect pool.should be stored and used only from within ParticleGroupController
+/// </summary>
+public class PoolEffect : Pool {
+
+	/// <summary>
+	/// Release the specified Item whose prefabInstance has the passed identifier (Cell cast as an object)
+	/// </summary>
+	/// <param name="effwrap">Effect wrapper.</param>
+	public void release(object effwrap) {
+		
+		this.release(_items.Find(x=>(int)(((EffectWrapper)x).prefabInstance.name.GetHashCode())==(int)(((EffectWrapper)effwrap).prefabInstance.name.GetHashCode())));
+	}
+}

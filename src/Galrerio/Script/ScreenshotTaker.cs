@@ -1,0 +1,34 @@
+using UnityEngine;
+using System;
+
+public class ScreenshotTaker : MonoBehaviour {
+
+	public bool isGUIOn;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	void Update()
+	{
+		if( Input.GetKeyDown(KeyCode.S) )
+		{
+			takeScreenshot();
+		}
+	}
+
+	void takeScreenshot()
+	{
+	  System.DateTime datetime = System.DateTime.Now;
+	  string s = datetime.Year.ToString("D4") 
+	  			+ System.DateTime.Now.Month.ToString("D2")
+	  			+ System.DateTime.Now.Day.ToString("D2")
+	  			+ System.DateTime.Now.Hour.ToString("D2")
+	  			+ System.DateTime.Now.Minute.ToString("D2")
+	  			+ System.DateTime.Now.Second.ToString("D2");
+
+	  Debug.Log(s);
+	  Application.CaptureScreenshot("Screenshot/Screenshot_"+ s + ".png", 4);
+	}
+}

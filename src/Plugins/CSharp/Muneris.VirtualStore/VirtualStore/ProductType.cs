@@ -1,0 +1,9 @@
+namespace Muneris.VirtualStore
+{
+	public enum ProductType 
+	{
+		Consumable,
+		NonConsumable,
+		Subscription
+	}
+}
