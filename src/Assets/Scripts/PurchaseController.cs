@@ -297,7 +297,7 @@ private void Awake ()
 
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			if(AppConfigController.GetCurrentAppConfig().platform == Platform.Amaz)
+			if(AppConfigController.GetCurrentAppConfig().platform == Platform.AN_AMAZON)
 			{
 				iapPlatform = "amazoniap: package \"";
 			}

@@ -42,7 +42,7 @@ public class DailyBonusController : MonoBehaviour {
     }
 
     void OnApplicationPause(bool b) {
-        if (!b && GameController.GetCurrentGameState() == GameState.MENU && MunerisController.GetInstance().HasVideoAds()) {
+        if (!b && GameController.GetCurrentGameState() == GameController.gameState.startMenu && MunerisController.GetInstance().HasVideoAds()) {
             checkGetStamp();
         }
     }

@@ -23,7 +23,7 @@ public class InitController : MonoBehaviour, Muneris.AppVersionCheck.IAppVersion
     { 
         FlurryController.LogEvent("Game - Session Start");
 
-        if (AppConfigController.GetCurrentAppConfig().platform == Platform.amazon)
+        if (AppConfigController.GetCurrentAppConfig().platform == Platform.AN_AMAZON)
         {
         }
 

@@ -348,7 +348,7 @@ public class CharacterShopController : MonoBehaviour
 			{
 				if(upgradeBtn.team == PlayerData.GetCharacterShirt(shopCharacter.name))
 				{
-					upgradeBtn.TestEnuiqKit(shopCharacter.name);
+					upgradeBtn.TestAlvanoKit(shopCharacter.name);
 					
 					if(!UpgradeBtnController.characterShirtDict.ContainsKey(shopCharacter.name))
 					{

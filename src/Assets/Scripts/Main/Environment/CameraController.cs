@@ -366,7 +366,7 @@ public class CameraController : MonoBehaviour {
 		{
 			camMode = cameraMode.characterStore;
 		}
-		else if(newState == GameController.gameState.title)
+		else if(newState == GameController.gameState.startMenu)
 		{
 			reset();
 			targetTransform = defaultTargetTransform;

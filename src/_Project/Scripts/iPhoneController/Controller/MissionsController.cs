@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections; using System.IO;
 using System.Collections.Generic;
 using System;
-using Together;
 using System.Xml.Serialization;
 public class MissionsController : MonoBehaviour 
 {

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 using Muneris;
-using Analytics;
 
 public class GameController : MonoBehaviour {
 	public enum gameState { startMenu, resumeCountDown, pauseMenu, playing, options, missions, store, 
@@ -1161,7 +1160,7 @@ public class GameController : MonoBehaviour {
 			numStumbles ++;
 			if(checkStamina)
 			{
-				_CurrentStamina = Mathf.Clamp(_CurrentStamina - GlobalSettings.GetInstance().StaminaPerGame 
+				_CurrentStamina = Mathf.Clamp(_CurrentStamina - GlobalSettings.GetInstance().staminaPerGame 
 			                              * GlobalSettings.GetInstance().staminaPenaltyOnStumble, 0, _CurrentStamina);
 			}
 		}
