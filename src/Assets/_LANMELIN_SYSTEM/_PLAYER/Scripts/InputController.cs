@@ -1,0 +1,86 @@
+using UnityEngine;
+
+// Turns a touch swipe (mouse button 0 down, a move, then up) and the arrow keys into the runners' swipe actions. Host gives: nothing.
+public class InputController : MonoBehaviour
+{
+	public enum inputAction
+	{
+		swipeLeft,
+		swipeRight,
+		swipeUp,
+		swipeDown
+	}
+
+	public static event System.Action<inputAction> InputEvent;
+
+	public bool initialized;
+	public float minSwipeDistance = 30f;
+
+	private static InputController _instance;
+	private Vector3 _touchStart;
+	private bool _touching;
+
+	public static InputController GetInstance()
+	{
+		return _instance;
+	}
+
+	void Awake()
+	{
+		_instance = this;
+	}
+
+	void Start()
+	{
+		initialized = true;
+	}
+
+	void Update()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			_touching = true;
+			_touchStart = Input.mousePosition;
+		}
+		if (Input.GetMouseButtonUp(0) && _touching)
+		{
+			_touching = false;
+			Vector3 swipe = Input.mousePosition - _touchStart;
+			if (swipe.magnitude >= minSwipeDistance)
+			{
+				if (Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y))
+				{
+					raise(swipe.x < 0f ? inputAction.swipeLeft : inputAction.swipeRight);
+				}
+				else
+				{
+					raise(swipe.y > 0f ? inputAction.swipeUp : inputAction.swipeDown);
+				}
+			}
+		}
+		if (Input.GetKeyDown(KeyCode.LeftArrow))
+		{
+			raise(inputAction.swipeLeft);
+		}
+		if (Input.GetKeyDown(KeyCode.RightArrow))
+		{
+			raise(inputAction.swipeRight);
+		}
+		if (Input.GetKeyDown(KeyCode.UpArrow))
+		{
+			raise(inputAction.swipeUp);
+		}
+		if (Input.GetKeyDown(KeyCode.DownArrow))
+		{
+			raise(inputAction.swipeDown);
+		}
+	}
+
+	void raise(inputAction action)
+	{
+		if (InputEvent != null)
+		{
+			InputEvent(action);
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// A pooled effect instance (the items PoolEffect keeps).
+public class EffectWrapper : PoolItem
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// The football that rolls along with the runners during a run. Host gives: nothing (GameController sets gameController); the prefab holds the child "DM_ball" whose child has the ball's Renderer.
+public class BallAnimation : MonoBehaviour
+{
+	public GameController gameController;
+
+	void Update()
+	{
+		if (gameController != null && gameController.currentGameState == GameController.gameState.playing)
+		{
+			transform.Rotate(Vector3.right, PlayerMovement.instance.playerSpeed * 360f * Time.deltaTime);
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+// The lost-life view: continue for coins or gems, a package when short of them, or a video ad.
+public class DieNotification : MonoBehaviour {
+	public UILabel uiLabel_price;
+	public GameObject continueBtn;
+	public IAPBtn iapBtn;
+	public GameObject videoBtn;
+
+	private bool _isWatchingVideo;
+
+	void OnEnable()
+	{
+		PlayerData.OnCurrencyChanged += onWalletChanged;
+		PlayerData.OnGemChanged += onWalletChanged;
+		refresh();
+	}
+
+	void OnDisable()
+	{
+		PlayerData.OnCurrencyChanged -= onWalletChanged;
+		PlayerData.OnGemChanged -= onWalletChanged;
+	}
+
+	void onWalletChanged(int amount)
+	{
+		refresh();
+	}
+
+	void refresh()
+	{
+		GameController gameController = GameController.GetInstance();
+		bool canContinue = gameController.canContinue();
+		uiLabel_price.text = gameController.getContinuePrice().ToString();
+		continueBtn.SetActive(canContinue);
+		iapBtn.gameObject.SetActive(!canContinue);
+		if(!canContinue)
+			gameController.setContinueIAPBtn(iapBtn);
+		videoBtn.SetActive(!_isWatchingVideo && MunerisController.GetInstance().HasVideoAds());
+	}
+
+	public void WatchVideo()
+	{
+		_isWatchingVideo = true;
+		videoBtn.SetActive(false);
+		Muneris.Muneris.LoadTakeover("continueByVideo");
+	}
+
+	public void CancelWatchVideo()
+	{
+		_isWatchingVideo = false;
+		refresh();
+	}
+
+	public void FinishWatchVideo()
+	{
+		_isWatchingVideo = false;
+		GameController.GetInstance().guiEvent(GuiEvents.GuiEventType.ContinueByVideo);
+	}
+}

@@ -1,0 +1,36 @@
+// Stand-in of the Unity engine: sound as placeholders that keep state (AudioSource plays for its clip's length, AudioClip).
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		internal AudioClip() { }
+		/// A silent clip with this name and length in seconds.
+		public AudioClip(string name, float length) { this.name = name; this.length = length; }
+
+		public float length { get; private set; }
+	}
+
+	/// Playing follows the host's clock: it stops after the clip's length (scaled by pitch) unless it loops.
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		[System.NonSerialized] bool _playing;
+		[System.NonSerialized] float _startedAt;
+
+		public bool isPlaying { get { return _playing && clip != null && (loop || time < clip.length); } }
+		public float time { get { return _playing ? (Time.realtimeSinceStartup - _startedAt) * pitch : 0f; } }
+
+		void OnEnable() { if (playOnAwake && clip != null) Play(); }
+		void OnDisable() { Stop(); }
+
+		public void Play() { _playing = true; _startedAt = Time.realtimeSinceStartup; }
+		public void Stop() { _playing = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+}
