@@ -428,10 +428,12 @@ public class RoadController : MonoBehaviour
 
 	public void markBranchVisited(RoadCell cell, RoadCell.cellDirection direction)
 	{
-		if (cell != _tCell || !_branches.ContainsKey(direction))
+		if (cell != _tCell)
 		{
 			return;
 		}
+		// the branch the runner will enter (getNext leads a wrong way on along a branch)
+		direction = cell.getNext(direction).direction;
 		List<RoadCell> chosen = _branches[direction];
 		_branches.Remove(direction);
 		List<RoadCell> dropped = new List<RoadCell>();

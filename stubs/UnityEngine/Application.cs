@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxEditor; } }
 		public static bool isEditor { get { return true; } }
-		public static string loadedLevelName { get; internal set; } = "";
 
 		public static SystemLanguage systemLanguage
 		{
@@ -84,22 +83,19 @@ namespace UnityEngine
 		public static int height { get { return 640; } }
 	}
 
-	/// Assets asked for by path: a blank asset of the asked type, named after the path, the same one each time.
+	/// Assets asked for by path: a blank one named after the path (a material from a Materials folder), the same one each time.
 	public static class Resources
 	{
 		internal static Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path)
 		{
-			Type type = systemTypeInstance != typeof(Object) ? systemTypeInstance : path.Contains("Material") ? typeof(Material) : typeof(Object);
-			string key = type.Name + ":" + path;
 			Object asset;
-			if (!_loaded.TryGetValue(key, out asset))
+			if (!_loaded.TryGetValue(path, out asset))
 			{
-				asset = (Object)Activator.CreateInstance(type, true);
+				asset = path.Contains("Materials/") ? new Material() : new Object();
 				asset.name = path.Substring(path.LastIndexOf('/') + 1);
-				_loaded[key] = asset;
+				_loaded[path] = asset;
 			}
 			return asset;
 		}

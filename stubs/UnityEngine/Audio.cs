@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		internal AudioClip() { }
 		/// A silent clip with this name and length in seconds.
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 
@@ -17,13 +16,11 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		[System.NonSerialized] bool _playing;
 		[System.NonSerialized] float _startedAt;
 
-		public bool isPlaying { get { return _playing && clip != null && (loop || time < clip.length); } }
-		public float time { get { return _playing ? (Time.realtimeSinceStartup - _startedAt) * pitch : 0f; } }
+		public bool isPlaying { get { return _playing && clip != null && (loop || (Time.realtimeSinceStartup - _startedAt) * pitch < clip.length); } }
 
 		void OnEnable() { if (playOnAwake && clip != null) Play(); }
 		void OnDisable() { Stop(); }
@@ -31,6 +28,5 @@ namespace UnityEngine
 		public void Play() { _playing = true; _startedAt = Time.realtimeSinceStartup; }
 		public void Stop() { _playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

@@ -16,12 +16,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
 		public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _gameObject.GetComponentsInChildren(type, includeInactive); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return _gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessage(methodName, value, options); }
@@ -31,7 +27,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return _gameObject.renderer; } }
 		public Animation animation { get { return _gameObject.animation; } }
 		public Camera camera { get { return _gameObject.camera; } }
-		public Collider collider { get { return _gameObject.collider; } }
 	}
 
 	public class Behaviour : Component
@@ -73,13 +68,10 @@ namespace UnityEngine
 		{
 			EngineHost._invokes.Add(new EngineHost.Invocation { owner = this, name = methodName, at = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { CancelInvoke(null); }
 		public void CancelInvoke(string methodName)
 		{
-			foreach (EngineHost.Invocation i in EngineHost._invokes) if (i.owner == this && (methodName == null || i.name == methodName)) i.done = true;
+			foreach (EngineHost.Invocation i in EngineHost._invokes) if (i.owner == this && i.name == methodName) i.done = true;
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

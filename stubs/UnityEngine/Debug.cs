@@ -7,11 +7,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Log("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Log("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 
 	public static class GUI
@@ -27,10 +24,8 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
-		public static Color color { get; set; }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawIcon(Vector3 center, string name) { }
-		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 	}
 }

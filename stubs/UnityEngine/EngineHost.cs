@@ -49,7 +49,6 @@ namespace UnityEngine
 			Input.Reset();
 			GUI._presses.Clear();
 			Time.Reset();
-			Application.loadedLevelName = "";
 			Resources._loaded.Clear();
 		}
 
@@ -106,6 +105,7 @@ namespace UnityEngine
 		#endregion
 
 		#region scenes
+		/// LoadLevelAsync builds the scene at the start of the next frame; LoadLevel at once, or at the end of the frame it is called in.
 		internal static void LoadLevel(string name, AsyncOperation op)
 		{
 			_level = name;
@@ -123,7 +123,6 @@ namespace UnityEngine
 			if (!_scenes.TryGetValue(name, out build)) { Debug.LogError("Level '" + name + "' couldn't be loaded: no such scene."); return; }
 			foreach (GameObject go in _objects.ToArray())
 				if (Object.Alive(go) && go.transform._parent is null && !go._keep) DestroyNow(go);
-			Application.loadedLevelName = name;
 			_loading++;
 			try { build(); }
 			finally { EndLoading(); }

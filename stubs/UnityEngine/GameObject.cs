@@ -59,11 +59,10 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			return c;
@@ -75,43 +74,34 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in _components) if (c.GetType().Name == type) return c;
-			return null;
-		}
+		public T[] GetComponents<T>() where T : Component { return Collect<T>(false, true); }
 
-		public Component[] GetComponents(Type type) { return Collect<Component>(type, false, true); }
-		public T[] GetComponents<T>() where T : Component { return Collect<T>(typeof(T), false, true); }
-
-		public Component GetComponentInChildren(Type type)
+		/// Like Unity, the ones in children are looked for on active objects only, unless asked.
+		public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component
 		{
-			Component[] all = Collect<Component>(type, true, false);
+			T[] all = Collect<T>(true, includeInactive);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect<Component>(type, true, includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return Collect<T>(typeof(T), true, includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return Collect<T>(true, includeInactive); }
 
-		T[] Collect<T>(Type type, bool children, bool includeInactive) where T : Component
+		T[] Collect<T>(bool children, bool includeInactive) where T : Component
 		{
 			List<T> found = new List<T>();
-			Gather(type, children, includeInactive, found);
+			Gather(children, includeInactive, found);
 			return found.ToArray();
 		}
 
-		void Gather<T>(Type type, bool children, bool includeInactive, List<T> found) where T : Component
+		void Gather<T>(bool children, bool includeInactive, List<T> found) where T : Component
 		{
 			if (!includeInactive && !activeInHierarchy) return;
-			foreach (Component c in _components) if (type.IsInstanceOfType(c)) found.Add((T)c);
-			if (children) foreach (Transform t in _transform._children) t.gameObject.Gather(type, true, includeInactive, found);
+			foreach (Component c in _components) if (c is T t) found.Add(t);
+			if (children) foreach (Transform t in _transform._children) t.gameObject.Gather(true, includeInactive, found);
 		}
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		#endregion
 
 		#region finding
@@ -131,15 +121,8 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in EngineHost._objects) if (Alive(go) && go.activeInHierarchy && go.tag == tag) found.Add(go);
-			return found.ToArray();
+			foreach (GameObject go in EngineHost._objects) if (Alive(go) && go.activeInHierarchy && go.tag == tag) return go;
+			return null;
 		}
 		#endregion
 

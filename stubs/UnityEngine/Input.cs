@@ -5,15 +5,13 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None, Escape, Space, Return,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow
+		None, Escape, B, M, N, S, UpArrow, DownArrow, RightArrow, LeftArrow
 	}
 
 	public static class Input
 	{
 		static HashSet<KeyCode> _pressed = new HashSet<KeyCode>(), _down = new HashSet<KeyCode>();
-		static bool _pressDown, _pressUp, _mouseDown, _mouseUp, _mouseHeld;
+		static bool _pressDown, _pressUp, _mouseDown, _mouseUp;
 
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
@@ -30,7 +28,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && _mouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && (_mouseHeld || _mouseDown); }
 
 		internal static void BeginFrame()
 		{
@@ -38,8 +35,6 @@ namespace UnityEngine
 			_pressed.Clear();
 			_mouseDown = _pressDown;
 			_mouseUp = _pressUp;
-			if (_pressDown) _mouseHeld = true;
-			if (_pressUp) _mouseHeld = false;
 			_pressDown = _pressUp = false;
 		}
 
@@ -53,7 +48,7 @@ namespace UnityEngine
 		{
 			EndFrame();
 			_pressed.Clear();
-			_pressDown = _pressUp = _mouseHeld = false;
+			_pressDown = _pressUp = false;
 			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;
 		}

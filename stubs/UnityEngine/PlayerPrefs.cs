@@ -12,7 +12,7 @@ namespace UnityEngine
 		static Dictionary<string, KeyValuePair<char, string>> _prefs = new Dictionary<string, KeyValuePair<char, string>>();
 		static string _filePath;
 
-		/// Where the prefs are kept; setting it loads that file.
+		/// Where the prefs are kept; setting it loads that file. Each Set and DeleteAll writes it.
 		public static string FilePath
 		{
 			get { return _filePath; }
@@ -20,13 +20,10 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
 		public static bool HasKey(string key) { return _prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { _prefs.Remove(key); Save(); }
 		public static void DeleteAll() { _prefs.Clear(); Save(); }
 
 		public static void Save()

@@ -1,19 +1,17 @@
 // Stand-in of the Unity engine: pictures as placeholders that keep state (Camera, Renderer, Material, Texture, TextAsset, Skybox, RenderSettings, ParticleSystem).
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
+	/// Screen points come from a plain projection (perspective or orthographic) onto the fixed Screen.
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float depth;
 		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f;
 
 		/// The first enabled camera tagged "MainCamera" on an active object.
 		public static Camera main
@@ -27,7 +25,8 @@ namespace UnityEngine
 		}
 		public static Camera mainCamera { get { return main; } }
 
-		float Scale { get { return orthographic ? Screen.height * 0.5f / orthographicSize : Screen.height * 0.5f / (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		/// Screen pixels per world unit, at distance 1 when perspective.
+		float Scale { get { return Screen.height * 0.5f / (orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad)); } }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
@@ -38,20 +37,20 @@ namespace UnityEngine
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float k = orthographic ? Scale : Scale / position.z;
-			Vector3 p = new Vector3((position.x - Screen.width * 0.5f) / k, (position.y - Screen.height * 0.5f) / k, position.z);
+			float k = orthographic ? 1f / Scale : position.z / Scale;
+			Vector3 p = new Vector3((position.x - Screen.width * 0.5f) * k, (position.y - Screen.height * 0.5f) * k, position.z);
 			return transform.position + transform.rotation * p;
 		}
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)), transform.forward);
+			if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.rotation * Vector3.forward);
 			Vector3 d = new Vector3((position.x - Screen.width * 0.5f) / Scale, (position.y - Screen.height * 0.5f) / Scale, 1f);
 			return new Ray(transform.position, transform.rotation * d);
 		}
 	}
 
-	/// Its `material` is this renderer's own copy of the shared material, made when first asked for.
+	/// Its `material` is this renderer's own copy of the shared one, made when first asked for.
 	public class Renderer : Component
 	{
 		public bool enabled = true;
@@ -61,29 +60,28 @@ namespace UnityEngine
 		/// Seen when drawn: enabled on an active object.
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
-		public Material sharedMaterial { get { return _shared.Length > 0 ? _shared[0] : null; } set { sharedMaterials = new[] { value }; } }
-		public Material[] sharedMaterials { get { return (Material[])_shared.Clone(); } set { _shared = value == null ? new Material[0] : (Material[])value.Clone(); } }
-		public Material material { get { return materials.Length > 0 ? _shared[0] : null; } set { sharedMaterial = value; } }
-		public Material[] materials
+		public Material[] sharedMaterials { get { return (Material[])_shared.Clone(); } set { _shared = (Material[])value.Clone(); } }
+
+		public Material material
 		{
 			get
 			{
-				for (int i = 0; i < _shared.Length; i++)
-					if (_shared[i] != null && !_own.Contains(_shared[i]))
-					{
-						Material m = new Material(_shared[i]);
-						m.name = _shared[i].name + " (Instance)";
-						_own.Add(_shared[i] = m);
-					}
-				return sharedMaterials;
+				if (_shared.Length == 0 || _shared[0] == null) return null;
+				if (!_own.Contains(_shared[0]))
+				{
+					Material m = new Material(_shared[0]);
+					m.name = _shared[0].name + " (Instance)";
+					_own.Add(_shared[0] = m);
+				}
+				return _shared[0];
 			}
-			set { sharedMaterials = value; }
 		}
 	}
 
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
+	/// Colours, floats and textures kept by property name.
 	public class Material : Object
 	{
 		Dictionary<string, Color> _colors = new Dictionary<string, Color>();
@@ -102,13 +100,12 @@ namespace UnityEngine
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { Texture t; return _textures.TryGetValue("_MainTex", out t) ? t : null; } set { SetTexture("_MainTex", value); } }
 
 		public Color GetColor(string propertyName) { Color c; return _colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetColor(string propertyName, Color color) { _colors[propertyName] = color; }
 		public float GetFloat(string propertyName) { float f; return _floats.TryGetValue(propertyName, out f) ? f : 0f; }
 		public void SetFloat(string propertyName, float value) { _floats[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { Texture t; return _textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetTexture(string propertyName, Texture texture) { _textures[propertyName] = texture; }
 
 		internal override Object CloneAsset() { Material m = new Material(this); m.name = name + "(Clone)"; return m; }
@@ -126,12 +123,10 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() : this("") { }
 		/// A text asset holding this text (the host's way of shipping a file).
 		public TextAsset(string text) { this.text = text; }
 
 		public string text { get; private set; }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public class Skybox : Behaviour
@@ -148,10 +143,5 @@ namespace UnityEngine
 	{
 		public float emissionRate = 10f;
 		public bool enableEmission = true;
-		[NonSerialized] bool _playing;
-
-		public bool isPlaying { get { return _playing; } }
-		public void Play() { _playing = true; }
-		public void Stop() { _playing = false; }
 	}
 }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform _parent;
@@ -17,7 +15,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -29,17 +26,14 @@ namespace UnityEngine
 			get { return _parent is null ? _localRotation : _parent.rotation * _localRotation; }
 			set { _localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		#region hierarchy
 		public Transform parent { get { return _parent; } set { Attach(value, true); } }
 		public Transform root { get { return _parent is null ? this : _parent.root; } }
-		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
@@ -78,44 +72,27 @@ namespace UnityEngine
 		#endregion
 
 		#region space conversions and motion
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			for (Transform t = this; !(t is null); t = t._parent) p = t._localRotation * Vector3.Scale(t._localScale, p) + t._localPosition;
 			return p;
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (!(_parent is null)) p = _parent.InverseTransformPoint(p);
 			p = Quaternion.Inverse(_localRotation) * (p - _localPosition);
 			return new Vector3(Div(p.x, _localScale.x), Div(p.y, _localScale.y), Div(p.z, _localScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+		/// Moves along its own axes.
+		public void Translate(Vector3 translation) { position += rotation * translation; }
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
+		/// Turns about an axis of its own, by degrees.
+		public void Rotate(Vector3 axis, float angle) { _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis); }
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) { Rotate(Quaternion.Euler(eulerAngles), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Rotate(Quaternion.AngleAxis(angle, axis), relativeTo); }
-		void Rotate(Quaternion q, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) _localRotation = _localRotation * q;
-			else rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		/// The old form: turns about an axis through its own position, by radians.
-		public void RotateAround(Vector3 axis, float angle) { RotateAround(position, axis, angle * Mathf.Rad2Deg); }
+		/// The old form: turns about a world axis through its own position, by radians.
+		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)

@@ -103,6 +103,9 @@ public class DailyBonusController : MonoBehaviour {
 
     void addStamp() {
         PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(88640).ToString();
+        PlayerData.numCollectedStamp++;
+        initDailyBonusPage();
+        checkBonus();
     }
 
     void checkBonus() {

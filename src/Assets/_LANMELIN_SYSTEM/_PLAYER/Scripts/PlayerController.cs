@@ -214,7 +214,8 @@ public class PlayerController : MonoBehaviour
 	void checkCollision(PlayerMovement pm)
 	{
 		RoadCell cell = pm.currentCell;
-		if ((cell.type == RoadCell.cellType.L_Tile || cell.type == RoadCell.cellType.T_Tile)
+		// a new lead and a boost are steered round the corners
+		if (changeCharTime <= 0f && !isBoosting && (cell.type == RoadCell.cellType.L_Tile || cell.type == RoadCell.cellType.T_Tile)
 			&& pm.cellProgress > _turnDeathProgress && !cell.isValidTurnDirection(pm.currentDirection))
 		{
 			killPlayer(playerCollisionResult.noTurn);
@@ -303,6 +304,8 @@ public class PlayerController : MonoBehaviour
 		yield return new WaitForSeconds(_dieTime);
 		currentAction = PlayerAction.dead;
 		detectDeath = false;
+		// the team is the runners alive: lives added later take the free places
+		gameController.playerControllers.Remove(this);
 		raiseEvent(PlayerEventType.Die, this);
 	}
 

@@ -10,9 +10,9 @@ public class GlobalSettings : MonoBehaviour
 	public float playerSpeedIncrement = 0.01f;
 	public float playerSpeedLerp = 1f;
 	public bool playerSpeedUseLerp = false;
-	public float playerJumpTime = 0.8f;
+	public float playerJumpTime = 1f;
 	public float playerJumpHeight = 0.25f;
-	public float playerDuckTime = 0.8f;
+	public float playerDuckTime = 1f;
 	public float playerStumbleTime = 1f;
 	public float playerStumbleSlowFactor = 2f;
 	public float playerBoostingSpeed = 3f;
