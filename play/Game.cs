@@ -9,6 +9,8 @@ using UnityEngine;
 public static class Game
 {
 	static readonly CultureInfo _inv = CultureInfo.InvariantCulture;
+	static readonly GameController.gameState[] _runStates = { GameController.gameState.playing, GameController.gameState.pauseMenu,
+		GameController.gameState.resumeCountDown, GameController.gameState.askQAQuestion, GameController.gameState.askForContinue };
 
 	public static void Start(string prefsFile, int seed)
 	{
@@ -254,9 +256,9 @@ public static class Game
 			+ "  energy: " + PlayerData.energy);
 		output.WriteLine("saved coins: " + PlayerData.currency + "  gems: " + PlayerData.gems);
 		PlayerMovement pm = gc.playerHolder != null ? gc.playerHolder.GetComponent<PlayerMovement>() : null;
-		if (pm != null && pm.currentCell != null && gc.currentGameState != GameController.gameState.startMenu)
+		if (pm != null && pm.currentCell != null && Array.IndexOf(_runStates, gc.currentGameState) >= 0)
 		{
-			string road = "road: " + Cell(pm.currentCell) + " at " + pm.cellProgress.ToString("0.00", _inv) + ", tilt " + pm.tilt.ToString("0.00", _inv) + "; ahead";
+			string road = "road: " + Cell(pm.currentCell) + " at " + pm.cellProgress.ToString("0.00", _inv) + " heading " + pm.currentDirection + ", tilt " + pm.tilt.ToString("0.00", _inv) + "; ahead";
 			RoadCell cell = pm.currentCell;
 			for (int i = 0; i < 4 && cell.type != RoadCell.cellType.T_Tile && (cell = cell.getNext(i == 0 ? pm.pendingDirection : cell.exits[0])) != null; i++)
 				road += " " + Cell(cell);

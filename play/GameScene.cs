@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static Scene;
+using P = PowerupsController.PowerupType;
 
 // The game scene's world: tuning, camera, cage, road and its themes, power-ups, bombs, missions, the runners and the football.
 public static class GameScene
@@ -10,207 +12,192 @@ public static class GameScene
 
 	public static void Build()
 	{
-		Scene.ForgetPrefabs();
-		Scene.Obj("GlobalSettings", null).AddComponent<GlobalSettings>();
-		Scene.Obj("PoolItems", null).tag = "PoolItemParent";
-		Scene.Obj("InputController", null).AddComponent<InputController>();
+		Obj("GlobalSettings", null).AddComponent<GlobalSettings>();
+		Obj("PoolItems", null).tag = "PoolItemParent";
+		Obj("InputController", null).AddComponent<InputController>();
 
-		GameObject camObj = Scene.Obj("Main Camera", null);
+		GameObject camObj = Obj("Main Camera", null);
 		camObj.tag = "MainCamera";
 		camObj.AddComponent<Camera>();
 		camObj.AddComponent<Skybox>().material = new Material("Skybox");
 		CameraController cam = camObj.AddComponent<CameraController>();
-		cam.defaultTargetTransform = Scene.Point("TitleTarget", null, new Vector3(0, 1, -2));
-		cam.followDistanceY_START = cam.followDistanceY_TUNNEL = 1.2f;
-		cam.followDistanceZ_START = cam.followDistanceZ_TUNNEL = 2.5f;
+		cam.defaultTargetTransform = Point("TitleTarget", null, new Vector3(0, 1, -2));
+		cam.followDistanceY_START = cam.followDistanceY_TUNNEL = cam.followDistanceY_CHAR_STORE = cam.followDistanceY_CHAR_STORE_UPGRADE = 1.2f;
+		cam.followDistanceZ_START = cam.followDistanceZ_TUNNEL = cam.followDistanceZ_CHAR_STORE = cam.followDistanceZ_CHAR_STORE_UPGRADE = 2.5f;
 		cam.followDistanceY_RUN = cam.followDistanceY_RUN_LEFT = cam.followDistanceY_RUN_RIGHT = 1.6f;
 		cam.followDistanceZ_RUN = cam.followDistanceZ_RUN_LEFT = cam.followDistanceZ_RUN_RIGHT = 3f;
 		cam.followDistanceX_RUN_LEFT = -1f;
 		cam.followDistanceX_RUN_RIGHT = 1f;
-		cam.followDistanceY_CHAR_STORE = cam.followDistanceY_CHAR_STORE_UPGRADE = 1f;
-		cam.followDistanceZ_CHAR_STORE = 2f;
-		cam.followDistanceZ_CHAR_STORE_UPGRADE = 1.5f;
-		cam.followDistanceX_CHAR_STORE_UPGRADE = 0.5f;
 		cam.lookAhead = 2f;
-		cam.rotateLookAhead = 1f;
-		cam.rotatePivot = new Vector3(0, 0.9f, 0);
 		cam.dollyCurve = new AnimationCurve();
 
-		GameObject cageObj = Scene.Obj("Cage", null);
+		GameObject cageObj = Obj("Cage", null);
 		cageObj.transform.position = new Vector3(0, 0, -2);
 		cageObj.AddComponent<AudioSource>();
 		CageController cage = cageObj.AddComponent<CageController>();
-		cage.ani = Scene.Add<Animation>("CageModel", cageObj.transform);
-		Scene.Clips(cage.ani, "standby_0", "active_0", "standby_1", "standby_2");
-		cage.ani_opening_standBy_alternate = new string[] { "standby_1", "standby_2" };
-		cage.ac_opening_standBy_alternate = new string[] { "opening_idle_1", "opening_idle_2" };
+		cage.ani = Add<Animation>("CageModel", cageObj.transform);
+		Clips(cage.ani, "standby_0", "active_0", "standby_1", "standby_2");
+		cage.ani_opening_standBy_alternate = new[] { "standby_1", "standby_2" };
+		cage.ac_opening_standBy_alternate = new[] { "opening_idle_1", "opening_idle_2" };
 		cage.ac_opening_standBy_player = "opening_player";
 
-		BuildRoad();
-		BuildPickups();
+		Road();
+		Pickups();
 
-		GameObject gcObj = Scene.Obj("GameController", null);
-		GameController gc = gcObj.AddComponent<GameController>();
+		GameController gc = Obj("GameController", null).AddComponent<GameController>();
 		gc.checkEnergy = true;
-		gc.floor = Scene.Mesh("Floor", null).gameObject;
-		gc.FootballPrefab = Football();
+		gc.floor = Mesh("Floor", null).gameObject;
+		gc.FootballPrefab = Prefab("Ball");
+		gc.FootballPrefab.AddComponent<BallAnimation>();
+		Mesh("ball", Obj("DM_ball", gc.FootballPrefab.transform).transform);
 		_slideEffect = Effect("SlideEffect", 1f);
 		gc.characters = new GameObject[InitScene.characters.Length];
 		for (int i = 0; i < gc.characters.Length; i++)
-			gc.characters[i] = Character(InitScene.characters[i], skills[i], Scene.Prefab(InitScene.characters[i]).transform);
+			gc.characters[i] = Character(InitScene.characters[i], skills[i], Prefab(InitScene.characters[i]).transform);
 		gc.prefab_bus = Model("Bus").transform;
 		gc.p_openingEffect = Effect("OpeningEffect", 2f);
-		gc.go_StarUpgradeEff = new GameObject[] { null, Effect("StarUpgrade1", 1f), Effect("StarUpgrade2", 1f), Effect("StarUpgrade3", 1f) };
-		gc.comboBonusRequirement = new int[] { 0, 30, 50, 80 };
-		gc.comboGetBonusScore = new int[] { 0, 100, 250, 500 };
+		gc.go_StarUpgradeEff = new[] { null, Effect("StarUpgrade1", 1f), Effect("StarUpgrade2", 1f), Effect("StarUpgrade3", 1f) };
+		gc.comboBonusRequirement = new[] { 0, 30, 50, 80 };
+		gc.comboGetBonusScore = new[] { 0, 100, 250, 500 };
 		gc.customLocalNotificationList = new List<CustomLocalNotification>();
-		AudioController music = Scene.Add<AudioController>("Music", gcObj.transform);
+		AudioController music = Add<AudioController>("Music", gc.transform);
 		music.titleMusic = "title";
 		music.charShopMusic = "character_store";
 
-		GameObject missions = Scene.Obj("Missions", null);
+		GameObject missions = Obj("Missions", null);
 		missions.AddComponent<AudioSource>();
 		missions.AddComponent<MissionsController>().gameController = gc;
-		Scene.Obj("EnergyController", null).AddComponent<EnergyController>();
-
-		Menus.Build(gc, cam, music.GetComponent<AudioSource>());
-
-		Scene.Obj("TestPool", null).AddComponent<Test_Pool>().prefab = Model("PoolTestItem");
+		Obj("EnergyController", null).AddComponent<EnergyController>();
+		Menus.Build(gc, cam, music.audio);
+		Obj("TestPool", null).AddComponent<Test_Pool>().prefab = Model("PoolTestItem");
 	}
 
-	static void BuildRoad()
+	static void Road()
 	{
-		RoadController road = Scene.Obj("RoadController", null).AddComponent<RoadController>();
-		GameObject coinRow = Scene.Prefab("CoinRow");
+		RoadController road = Obj("RoadController", null).AddComponent<RoadController>();
+		road.coinRow = Prefab("CoinRow");
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject coin = Scene.Mesh("coin", coinRow.transform).gameObject;
+			Renderer coin = Mesh("coin", road.coinRow.transform);
 			coin.transform.localPosition = new Vector3(0, 0, -1.2f + 0.6f * i);
-			coin.AddComponent<CoinController>();
+			coin.gameObject.AddComponent<CoinController>();
 		}
-		road.coinRow = coinRow;
 
-		Dictionary<string, GameObject> tiles = new Dictionary<string, GameObject>();
-		foreach (string name in new[] { "Opening", "Switch", "Tunnel", "TunnelInterior", "I", "L", "T" })
-			tiles[name] = Tile(name, null);
-		tiles["Switch"].GetComponent<CellCollider>().jumpActive = true;
-		tiles["Half"] = Tile("Half", c => Lean1(c, 0f, 1f, -0.6f, 0.15f));
-		tiles["HalfFront"] = Tile("HalfFront", c => Lean1(c, 0f, 0.5f, -0.6f, 0.15f));
-		tiles["HalfRear"] = Tile("HalfRear", c => Lean1(c, 0.5f, 1f, -0.6f, 0.15f));
-		tiles["HalfBoth"] = Tile("HalfBoth", c => { Lean1(c, 0f, 0.4f, -0.6f, 0.15f); Lean2(c, 0.6f, 1f, -0.15f, 0.6f); });
-		tiles["HalfWide"] = Tile("HalfWide", c => Lean1(c, 0f, 1f, -0.6f, 0.3f));
-		tiles["Broken"] = Tile("Broken", c => { c.jumpActive = true; c.jumpStart = 0.35f; c.jumpSplat = 0.5f; c.jumpStumble = 0.6f; c.jumpEnd = 0.65f; });
-		tiles["Jump"] = Tile("Jump", c => { c.jumpActive = true; c.jumpStart = 0.45f; c.jumpEnd = 0.55f; });
-		tiles["JumpDuck"] = Tile("JumpDuck", c => { c.duckActive = true; c.canJumpOverDuck = true; c.duckStart = 0.45f; c.duckEnd = 0.55f; });
-		tiles["Duck"] = Tile("Duck", c => { c.duckActive = true; c.duckStart = 0.45f; c.duckEnd = 0.55f; });
-		Switch(tiles["Switch"].GetComponent<CellCollider>());
+		Dictionary<string, CellCollider> t = new Dictionary<string, CellCollider>();
+		foreach (string name in new[] { "Opening", "Switch", "Tunnel", "TunnelInterior", "I", "L", "T", "Half", "HalfFront", "HalfRear", "HalfBoth", "HalfWide", "Broken", "Jump", "JumpDuck", "Duck" })
+			t[name] = Model("Tile_" + name).AddComponent<CellCollider>();
+		Gap(t["Switch"]);
+		Gap(t["Broken"]);
+		Lean(t["Half"], 1, 0f, 1f, -0.6f, 0.15f);
+		Lean(t["HalfFront"], 1, 0f, 0.5f, -0.6f, 0.15f);
+		Lean(t["HalfRear"], 1, 0.5f, 1f, -0.6f, 0.15f);
+		Lean(t["HalfBoth"], 1, 0f, 0.35f, -0.6f, 0.1f);
+		Lean(t["HalfBoth"], 2, 0.65f, 1f, -0.1f, 0.6f);
+		Lean(t["HalfWide"], 1, 0f, 1f, -0.6f, 0.3f);
+		t["Jump"].jumpActive = true;
+		t["Jump"].jumpStart = 0.45f;
+		t["Jump"].jumpEnd = 0.55f;
+		foreach (string name in new[] { "JumpDuck", "Duck" })
+		{
+			t[name].duckActive = true;
+			t[name].duckStart = 0.45f;
+			t[name].duckEnd = 0.55f;
+		}
+		t["JumpDuck"].canJumpOverDuck = true;
 
-		GameObject confetti = Scene.Prefab("Confetti");
+		GameObject confetti = Prefab("Confetti");
 		confetti.AddComponent<ParticleSystem>();
 		List<GameObject> deco = new List<GameObject> { Model("Flag"), Model("Billboard") };
 		GameObject arch = Model("Arch");
-		road.roadThemes = new RoadTheme[] {
-			Theme("Stadium", new Color(0.3f, 0.6f, 1f), "bgm_stadium", tiles, arch, deco, confetti),
-			Theme("City", new Color(1f, 0.6f, 0.3f), "bgm_city", tiles, arch, deco, null)
+		road.roadThemes = new[] {
+			Theme("Stadium", new Color(0.3f, 0.6f, 1f), t, arch, deco, confetti),
+			Theme("City", new Color(1f, 0.6f, 0.3f), t, arch, deco, null)
 		};
 		foreach (RoadTheme theme in road.roadThemes)
 			theme.transform.parent = road.transform;
 	}
 
-	static void Switch(CellCollider c)
+	static void Gap(CellCollider c)
 	{
+		c.jumpActive = true;
 		c.jumpStart = 0.35f;
 		c.jumpSplat = 0.5f;
 		c.jumpStumble = 0.6f;
 		c.jumpEnd = 0.65f;
 	}
 
-	static void Lean1(CellCollider c, float start, float end, float left, float right)
+	static void Lean(CellCollider c, int which, float start, float end, float left, float right)
 	{
-		c.lean1Active = true;
-		c.lean1Start = start;
-		c.lean1End = end;
-		c.lean1Left = left;
-		c.lean1Right = right;
-		c.lean1EdgeWidth = 0.1f;
+		if (which == 1)
+		{
+			c.lean1Active = true;
+			c.lean1Start = start;
+			c.lean1End = end;
+			c.lean1Left = left;
+			c.lean1Right = right;
+			c.lean1EdgeWidth = 0.1f;
+		}
+		else
+		{
+			c.lean2Active = true;
+			c.lean2Start = start;
+			c.lean2End = end;
+			c.lean2Left = left;
+			c.lean2Right = right;
+			c.lean2EdgeWidth = 0.1f;
+		}
 	}
 
-	static void Lean2(CellCollider c, float start, float end, float left, float right)
+	static RoadTheme Theme(string name, Color color, Dictionary<string, CellCollider> t, GameObject arch, List<GameObject> deco, GameObject particles)
 	{
-		c.lean2Active = true;
-		c.lean2Start = start;
-		c.lean2End = end;
-		c.lean2Left = left;
-		c.lean2Right = right;
-		c.lean2EdgeWidth = 0.1f;
-	}
-
-	static GameObject Model(string name)
-	{
-		GameObject model = Scene.Prefab(name);
-		Scene.Mesh("mesh", model.transform);
-		return model;
-	}
-
-	static GameObject Tile(string name, Action<CellCollider> set)
-	{
-		GameObject tile = Model("Tile_" + name);
-		CellCollider c = tile.AddComponent<CellCollider>();
-		if (set != null)
-			set(c);
-		return tile;
-	}
-
-	static RoadTheme Theme(string name, Color color, string bgm, Dictionary<string, GameObject> t, GameObject arch, List<GameObject> deco, GameObject particles)
-	{
-		RoadTheme theme = Scene.Obj("Theme_" + name, null).AddComponent<RoadTheme>();
+		RoadTheme theme = Obj("Theme_" + name, null).AddComponent<RoadTheme>();
 		theme.themeName = name;
 		theme.backGroundColor = color;
-		theme.BGM = bgm;
+		theme.BGM = "bgm_" + name;
 		theme.floorMaterial = new Material("Floor_" + name);
 		theme.t_skybox = new Texture2D(256, 256);
 		theme.t_skybox.name = "Sky_" + name;
 		theme.particlesOnCam = particles;
 		theme.decoArch = arch;
 		theme.decoObject = deco;
-		theme.tile_opening = t["Opening"];
-		theme.tileSwitch = t["Switch"];
-		theme.tileTunnel = t["Tunnel"];
-		theme.tileTunnelInterior = t["TunnelInterior"];
-		theme.tileA_I = theme.tileB_I = t["I"];
-		theme.tileA_I_Half = theme.tileB_I_Half = t["Half"];
-		theme.tileA_I_Half_Front = theme.tileB_I_Half_Front = t["HalfFront"];
-		theme.tileA_I_Half_Rear = theme.tileB_I_Half_Rear = t["HalfRear"];
-		theme.tileA_I_Half_Both = theme.tileB_I_Half_Both = t["HalfBoth"];
-		theme.tileA_I_Half_Wide = theme.tileB_I_Half_Wide = t["HalfWide"];
-		theme.tileA_I_Broken = theme.tileB_I_Broken = t["Broken"];
-		theme.tileA_I_Jump = theme.tileB_I_Jump = t["Jump"];
-		theme.tileA_I_JumpDuck = theme.tileB_I_JumpDuck = t["JumpDuck"];
-		theme.tileA_I_Duck = theme.tileB_I_Duck = t["Duck"];
-		theme.tileA_L = theme.tileB_L = t["L"];
-		theme.tileA_T = theme.tileB_T = t["T"];
+		theme.tile_opening = t["Opening"].gameObject;
+		theme.tileSwitch = t["Switch"].gameObject;
+		theme.tileTunnel = t["Tunnel"].gameObject;
+		theme.tileTunnelInterior = t["TunnelInterior"].gameObject;
+		theme.tileA_I = theme.tileB_I = t["I"].gameObject;
+		theme.tileA_I_Half = theme.tileB_I_Half = t["Half"].gameObject;
+		theme.tileA_I_Half_Front = theme.tileB_I_Half_Front = t["HalfFront"].gameObject;
+		theme.tileA_I_Half_Rear = theme.tileB_I_Half_Rear = t["HalfRear"].gameObject;
+		theme.tileA_I_Half_Both = theme.tileB_I_Half_Both = t["HalfBoth"].gameObject;
+		theme.tileA_I_Half_Wide = theme.tileB_I_Half_Wide = t["HalfWide"].gameObject;
+		theme.tileA_I_Broken = theme.tileB_I_Broken = t["Broken"].gameObject;
+		theme.tileA_I_Jump = theme.tileB_I_Jump = t["Jump"].gameObject;
+		theme.tileA_I_JumpDuck = theme.tileB_I_JumpDuck = t["JumpDuck"].gameObject;
+		theme.tileA_I_Duck = theme.tileB_I_Duck = t["Duck"].gameObject;
+		theme.tileA_L = theme.tileB_L = t["L"].gameObject;
+		theme.tileA_T = theme.tileB_T = t["T"].gameObject;
 		return theme;
 	}
 
-	static void BuildPickups()
+	static void Pickups()
 	{
-		PowerupsController powerups = Scene.Obj("PowerupsController", null).AddComponent<PowerupsController>();
-		powerups.prefabBoost = Powerup("BoostPowerup", PowerupsController.PowerupType.Boost, Scene.Prefab("BoostPowerup").transform);
-		powerups.prefabCoinValue = Powerup("CoinValuePowerup", PowerupsController.PowerupType.CoinValue, Scene.Prefab("CoinValuePowerup").transform);
-		powerups.prefabInvisibilty = Powerup("InvisibilityPowerup", PowerupsController.PowerupType.Invisible, Scene.Prefab("InvisibilityPowerup").transform);
-		powerups.prefabMagnet = Powerup("MagnetPowerup", PowerupsController.PowerupType.Magnet, Scene.Prefab("MagnetPowerup").transform);
-		powerups.prefabMegaCoin = Powerup("MegaCoinPowerup", PowerupsController.PowerupType.MegaCoin, Scene.Prefab("MegaCoinPowerup").transform);
-		powerups.prefabQuestion = Powerup("QuestionPowerup", PowerupsController.PowerupType.Question, Scene.Prefab("QuestionPowerup").transform);
-		GameObject stamina = Scene.Prefab("StaminaTile");
-		Powerup("Stamina", PowerupsController.PowerupType.Stamina, Scene.Obj("Stamina", stamina.transform).transform).transform.localPosition = new Vector3(0, 0.8f, 0);
+		PowerupsController powerups = Obj("PowerupsController", null).AddComponent<PowerupsController>();
+		powerups.prefabBoost = Powerup(Prefab("BoostPowerup"), P.Boost);
+		powerups.prefabCoinValue = Powerup(Prefab("CoinValuePowerup"), P.CoinValue);
+		powerups.prefabInvisibilty = Powerup(Prefab("InvisibilityPowerup"), P.Invisible);
+		powerups.prefabMagnet = Powerup(Prefab("MagnetPowerup"), P.Magnet);
+		powerups.prefabMegaCoin = Powerup(Prefab("MegaCoinPowerup"), P.MegaCoin);
+		powerups.prefabQuestion = Powerup(Prefab("QuestionPowerup"), P.Question);
+		GameObject stamina = Prefab("StaminaTile");
+		Powerup(Obj("Stamina", stamina.transform), P.Stamina).transform.localPosition = new Vector3(0, 0.8f, 0);
 		powerups.poolInstanceCount = 3;
 		powerups.staminaTile_Switch = powerups.staminaTile_I = powerups.staminaTile_I_Half = powerups.staminaTile_I_Half_Front = powerups.staminaTile_I_Half_Rear
 			= powerups.staminaTile_I_Half_Both = powerups.staminaTile_I_Half_Wide = powerups.staminaTile_I_Broken = powerups.staminaTile_I_Jump
 			= powerups.staminaTile_I_JumpDuck = powerups.staminaTile_I_Duck = powerups.staminaTile_L = powerups.staminaTile_T = stamina;
 
-		BombsController bombs = Scene.Obj("BombsController", null).AddComponent<BombsController>();
-		GameObject bombTile = Scene.Prefab("BombTile");
-		GameObject bomb = Scene.Mesh("Bomb", bombTile.transform).gameObject;
+		BombsController bombs = Obj("BombsController", null).AddComponent<BombsController>();
+		GameObject bombTile = Prefab("BombTile");
+		GameObject bomb = Mesh("Bomb", bombTile.transform).gameObject;
 		bomb.transform.localPosition = new Vector3(0, 0.8f, 0);
 		bomb.AddComponent<AudioSource>();
 		bomb.AddComponent<BombController>();
@@ -220,29 +207,20 @@ public static class GameScene
 			= bombs.bombTile_I_JumpDuck = bombs.bombTile_I_Duck = bombs.bombTile_L = bombs.bombTile_T = bombTile;
 	}
 
-	static GameObject Powerup(string name, PowerupsController.PowerupType type, Transform at)
+	static GameObject Powerup(GameObject go, P type)
 	{
-		at.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { new Material(name) };
-		at.gameObject.AddComponent<AudioSource>();
-		PowerupController pu = at.gameObject.AddComponent<PowerupController>();
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(go.name);
+		go.AddComponent<AudioSource>();
+		PowerupController pu = go.AddComponent<PowerupController>();
 		pu.powerupType = type;
 		pu.audioCollectBonus = "powerup";
-		return at.gameObject;
-	}
-
-	static GameObject Football()
-	{
-		GameObject ball = Scene.Prefab("Ball");
-		ball.AddComponent<BallAnimation>();
-		Scene.Mesh("ball", Scene.Obj("DM_ball", ball.transform).transform);
-		return ball;
+		return go;
 	}
 
 	static GameObject Effect(string name, float lifeTime)
 	{
-		GameObject effect = Scene.Prefab(name);
-		effect.AddComponent<ParticleSystem>();
-		effect.AddComponent<EffectParticle>().particleSystems = new ParticleSystem[] { effect.GetComponent<ParticleSystem>() };
+		GameObject effect = Prefab(name);
+		effect.AddComponent<EffectParticle>().particleSystems = new[] { effect.AddComponent<ParticleSystem>() };
 		effect.AddComponent<DestroyAfter>().lifeTime = lifeTime;
 		return effect;
 	}
@@ -255,21 +233,22 @@ public static class GameScene
 		PlayerController pc = go.AddComponent<PlayerController>();
 		pc.playerCharacter = name;
 		pc.skill = skill;
-		pc.clipsRun = new List<AnimationClip>(Scene.Clips(anim, "run_0", "run_1"));
-		pc.clipsJump = new List<AnimationClip>(Scene.Clips(anim, "jump_0"));
-		pc.clipsDuck = new List<AnimationClip>(Scene.Clips(anim, "slide_0"));
-		pc.clipsStumble = new List<AnimationClip>(Scene.Clips(anim, "stumble_0"));
-		pc.clipsDie = new List<AnimationClip>(Scene.Clips(anim, "die_0", "die_1"));
-		pc.clipsIdle = new List<AnimationClip>(Scene.Clips(anim, "idle_0", "idle_1"));
-		pc.clipsActivated = new List<AnimationClip>(Scene.Clips(anim, "activated_0"));
-		pc.clipStandby = Scene.Clips(anim, "standby_0")[0];
-		Renderer mesh = Scene.Mesh<SkinnedMeshRenderer>("mesh", go.transform, new Material(name), new Material("Shirt_footballKit_DefaultP"));
+		pc.clipsRun = new List<AnimationClip>(Clips(anim, "run_0", "run_1"));
+		pc.clipsJump = new List<AnimationClip>(Clips(anim, "jump_0"));
+		pc.clipsDuck = new List<AnimationClip>(Clips(anim, "slide_0"));
+		pc.clipsStumble = new List<AnimationClip>(Clips(anim, "stumble_0"));
+		pc.clipsDie = new List<AnimationClip>(Clips(anim, "die_0", "die_1"));
+		pc.clipsIdle = new List<AnimationClip>(Clips(anim, "idle_0", "idle_1"));
+		pc.clipsActivated = new List<AnimationClip>(Clips(anim, "activated_0"));
+		pc.clipStandby = Clips(anim, "standby_0")[0];
+		SkinnedMeshRenderer mesh = Add<SkinnedMeshRenderer>("mesh", at);
+		mesh.sharedMaterials = new[] { new Material(name), new Material("Shirt_footballKit_DefaultP") };
 		mesh.gameObject.AddComponent<DynamicMat>();
-		Scene.Mesh("shadow", go.transform).gameObject.AddComponent<LockRotation>().targetRotation = new Vector3(90, 0, 0);
-		pc.wings = Scene.Hidden("wings", go.transform);
-		pc.helmet = Scene.Hidden("helmet", go.transform);
-		pc.boots = Scene.Hidden("boots", go.transform);
-		pc.shield = Scene.Hidden("shield", go.transform);
+		Mesh("shadow", at).gameObject.AddComponent<LockRotation>().targetRotation = new Vector3(90, 0, 0);
+		pc.wings = Hidden("wings", at);
+		pc.helmet = Hidden("helmet", at);
+		pc.boots = Hidden("boots", at);
+		pc.shield = Hidden("shield", at);
 		pc.effect_slide = _slideEffect;
 		return go;
 	}

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using static Scene;
 
-// The Init scene: the loader, this app's settings (characters, prices, languages), localization, fonts, purchases and the SDK wrapper.
+// The Init scene: the loader, this app's settings (characters, prices, languages), localization, fonts, purchases and the SDK wrappers.
 public static class InitScene
 {
 	public const string Name = "Init";
@@ -13,35 +15,51 @@ public static class InitScene
 
 	public static void Build()
 	{
-		GameObject init = Scene.Obj("Init", null);
-		init.AddComponent<InitController>().progressLabel = Scene.Label("ProgressLabel", init.transform, "");
+		GameObject init = Obj("Init", null);
+		init.AddComponent<InitController>().progressLabel = Label("ProgressLabel", init.transform);
 
-		GameObject assets = Scene.Obj("UIAssets", null);
+		GameObject assets = Obj("UIAssets", null);
 		assets.AddComponent<DontDestroy>();
-		GameObject atlas = Scene.Obj("Atlas", null);
-		atlas.AddComponent<DontDestroyOnLoad>();
-		Scene.atlas = Atlas("MainAtlas", atlas.transform);
-		Scene.font = Scene.Add<UIFont>("MainFont", assets.transform);
-		Scene.font.replacement = Scene.Add<UIFont>("DynamicFont", assets.transform);
+		font = Add<UIFont>("MainFont", assets.transform);
+		font.replacement = Add<UIFont>("DynamicFont", assets.transform);
+		GameObject atlasHolder = Obj("Atlas", null);
+		atlasHolder.AddComponent<DontDestroyOnLoad>();
+		atlas = Add<UIAtlas>("MainAtlas", atlasHolder.transform);
+		foreach (string sprite in new[] { "icon_resurrect", "icon_ahead1000", "icon_ahead2500", "icon_gem", "UI_gameover_pic_20_color" })
+		{
+			UIAtlas.Sprite s = new UIAtlas.Sprite();
+			s.name = sprite;
+			s.outer = s.inner = new Rect(0, 0, 64, 64);
+			atlas.spriteList.Add(s);
+		}
 
-		GameObject settings = Scene.Obj("Settings", null);
+		GameObject settings = Obj("Settings", null);
 		Localization localization = settings.AddComponent<Localization>();
 		GameCharSceneSetting setting = settings.AddComponent<GameCharSceneSetting>();
 		setting.localization = localization;
 		setting.GameCharSceneInfoList = new List<GameCharSceneInfo> { Info() };
-		setting.GetType().GetMethod("addDefaultValues", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(setting, null);
+		typeof(GameCharSceneSetting).GetMethod("addDefaultValues", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(setting, null);
+		List<PowerupMapping> powerups = new List<PowerupMapping>(setting.GameCharSceneInfoList[0].powerupMappings);
+		int[] guardCosts = { 500, 6000, 12000, 100, 24000 };
+		for (int level = 1; level <= 5; level++)
+		{
+			CurrencyType currency = level == 4 ? CurrencyType.Gem : CurrencyType.Coin;
+			powerups.Add(new PowerupMapping(PowerupsController.PowerupType.Chest, level, currency, guardCosts[level - 1]));
+			powerups.Add(new PowerupMapping(PowerupsController.PowerupType.Leg, level, currency, guardCosts[level - 1]));
+		}
+		setting.GameCharSceneInfoList[0].powerupMappings = powerups.ToArray();
 		DevicesLanguageChecking language = settings.AddComponent<DevicesLanguageChecking>();
 		language.localization = localization;
-		language.fontReferences = new UIFont[] { Scene.font };
-		language.koreanFontReplacements = new UIFont[] { Scene.Add<UIFont>("KoreanFont", assets.transform) };
-		language.thaiFontReplacements = new UIFont[] { Scene.Add<UIFont>("ThaiFont", assets.transform) };
-		language.dynamicFontReplacements = new UIFont[] { Scene.font.replacement };
+		language.fontReferences = new[] { font };
+		language.koreanFontReplacements = new[] { Add<UIFont>("KoreanFont", assets.transform) };
+		language.thaiFontReplacements = new[] { Add<UIFont>("ThaiFont", assets.transform) };
+		language.dynamicFontReplacements = new[] { font.replacement };
 
-		Scene.Obj("Purchases", null).AddComponent<PurchaseController>().purchaseAmount = new int[] { 30000, 90000, 420000, 1120000, 2400000 };
-		Scene.Obj("Muneris", null).AddComponent<MunerisController>();
-		Scene.Obj("ScreenshotTaker", null).AddComponent<ScreenshotTaker>();
-		Scene.Obj("FacebookLeaderboard", null).AddComponent<FBLeaderboardController>();
-		Scene.Obj("GoogleGame", null).AddComponent<GoogleGameController>().leaderboardID = "leaderboard_distance";
+		Obj("Purchases", null).AddComponent<PurchaseController>().purchaseAmount = new[] { 30000, 90000, 420000, 1120000, 2400000 };
+		Obj("Muneris", null).AddComponent<MunerisController>();
+		Obj("FacebookLeaderboard", null).AddComponent<FBLeaderboardController>();
+		Obj("GoogleGame", null).AddComponent<GoogleGameController>().leaderboardID = "leaderboard_distance";
+		Obj("ScreenshotTaker", null).AddComponent<ScreenshotTaker>();
 	}
 
 	static GameCharSceneInfo Info()
@@ -54,7 +72,10 @@ public static class InitScene
 		info.gameControlType = GameControlType.swipe;
 		info.canGooglePlayServices = true;
 		info.hasFacebook = true;
-		info.language = new TextAsset[] { Text("English"), Text("German") };
+		List<TextAsset> languages = new List<TextAsset>();
+		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Languages"), "*.txt"))
+			languages.Add(Text(Path.GetFileNameWithoutExtension(file), "Languages"));
+		info.language = languages.ToArray();
 		for (int i = 0; i < characters.Length; i++)
 		{
 			CharPricingInfo pricing = new CharPricingInfo();
@@ -65,7 +86,7 @@ public static class InitScene
 			pricing.productId = "char_" + characters[i];
 			info.charPricing.Add(pricing);
 		}
-		info.utilMappings = new UtilMapping[] {
+		info.utilMappings = new[] {
 			new UtilMapping(StoreUtil.UtilityType.Ahead1000, CurrencyType.Coin, 2000),
 			new UtilMapping(StoreUtil.UtilityType.Ahead2500, CurrencyType.Coin, 20000),
 			new UtilMapping(StoreUtil.UtilityType.Ahead2500, CurrencyType.Gem, 2),
@@ -89,23 +110,10 @@ public static class InitScene
 		return info;
 	}
 
-	public static TextAsset Text(string name)
+	public static TextAsset Text(string name, string folder = "Data")
 	{
-		TextAsset asset = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", name + ".txt")));
+		TextAsset asset = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, folder, name + ".txt")));
 		asset.name = name;
 		return asset;
-	}
-
-	static UIAtlas Atlas(string name, Transform parent)
-	{
-		UIAtlas atlas = Scene.Add<UIAtlas>(name, parent);
-		foreach (string sprite in new[] { "icon_resurrect", "icon_ahead1000", "icon_ahead2500", "icon_gem", "UI_gameover_pic_20_color" })
-		{
-			UIAtlas.Sprite s = new UIAtlas.Sprite();
-			s.name = sprite;
-			s.outer = s.inner = new Rect(0, 0, 64, 64);
-			atlas.spriteList.Add(s);
-		}
-		return atlas;
 	}
 }

@@ -27,6 +27,13 @@ public static class Scene
 		return Obj(name, parent).AddComponent<T>();
 	}
 
+	public static Transform Point(string name, Transform parent, Vector3 localPosition)
+	{
+		Transform t = Obj(name, parent).transform;
+		t.localPosition = localPosition;
+		return t;
+	}
+
 	public static GameObject Prefab(string name)
 	{
 		if (_prefabs == null)
@@ -34,12 +41,14 @@ public static class Scene
 		return Obj(name, _prefabs);
 	}
 
-	public static void ForgetPrefabs()
+	public static GameObject Model(string name)
 	{
-		_prefabs = null;
+		GameObject model = Prefab(name);
+		Mesh("mesh", model.transform);
+		return model;
 	}
 
-	public static UILabel Label(string name, Transform parent, string text)
+	public static UILabel Label(string name, Transform parent, string text = "")
 	{
 		UILabel label = Add<UILabel>(name, parent);
 		label.font = font;
@@ -54,7 +63,7 @@ public static class Scene
 		return label;
 	}
 
-	public static T Sprite<T>(string name, Transform parent, string spriteName) where T : UISprite
+	public static T Sprite<T>(string name, Transform parent, string spriteName = "") where T : UISprite
 	{
 		T sprite = Add<T>(name, parent);
 		sprite.atlas = atlas;
@@ -62,7 +71,7 @@ public static class Scene
 		return sprite;
 	}
 
-	public static UISprite Sprite(string name, Transform parent, string spriteName)
+	public static UISprite Sprite(string name, Transform parent, string spriteName = "")
 	{
 		return Sprite<UISprite>(name, parent, spriteName);
 	}
@@ -82,6 +91,12 @@ public static class Scene
 		return go;
 	}
 
+	public static void Buttons(Transform parent, params object[] namesAndEvents)
+	{
+		for (int i = 0; i < namesAndEvents.Length; i += 2)
+			Button((string)namesAndEvents[i], parent, (GuiEvents.GuiEventType)namesAndEvents[i + 1]);
+	}
+
 	public static T Tween<T>(GameObject go) where T : UITweener
 	{
 		T tween = go.AddComponent<T>();
@@ -89,7 +104,7 @@ public static class Scene
 		return tween;
 	}
 
-	public static UIButtonTween ButtonTween(GameObject go, GameObject target, GameObject receiver, string callWhenFinished)
+	public static UIButtonTween ButtonTween(GameObject go, GameObject target = null, GameObject receiver = null, string callWhenFinished = null)
 	{
 		UIButtonTween bt = go.AddComponent<UIButtonTween>();
 		bt.tweenTarget = target;
@@ -98,16 +113,11 @@ public static class Scene
 		return bt;
 	}
 
-	public static Renderer Mesh<T>(string name, Transform parent, params Material[] materials) where T : Renderer
-	{
-		T r = Add<T>(name, parent);
-		r.sharedMaterials = materials.Length > 0 ? materials : new Material[] { new Material(name) };
-		return r;
-	}
-
 	public static Renderer Mesh(string name, Transform parent)
 	{
-		return Mesh<MeshRenderer>(name, parent);
+		Renderer r = Add<MeshRenderer>(name, parent);
+		r.sharedMaterial = new Material(name);
+		return r;
 	}
 
 	public static AnimationClip[] Clips(Animation anim, params string[] names)
@@ -118,15 +128,6 @@ public static class Scene
 			clips[i] = new AnimationClip(names[i], 1f);
 			anim.AddClip(clips[i], names[i]);
 		}
-		if (anim.clip == null && clips.Length > 0)
-			anim.clip = clips[0];
 		return clips;
-	}
-
-	public static Transform Point(string name, Transform parent, Vector3 localPosition)
-	{
-		Transform t = Obj(name, parent).transform;
-		t.localPosition = localPosition;
-		return t;
 	}
 }

@@ -69,6 +69,8 @@ public class RoadController : MonoBehaviour
 		}
 		_coins = new StaticModel_Pool();
 		_coins.initialise(coinRowCount, coinRow);
+		// no road tutorial is shown yet since the game scene loaded
+		RoadTutorialController.LatestTutorialTriggered = -1;
 		buildRoad();
 		initialized = true;
 	}

@@ -16,12 +16,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return _gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, null, options); }
 
 		public AudioSource audio { get { return _gameObject.audio; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }

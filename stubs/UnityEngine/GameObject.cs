@@ -1,7 +1,6 @@
 // Stand-in of the Unity engine: GameObject (components, activation, tags, Find, SendMessage).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine: PlayerPrefs, kept in a text file whose path the host sets (a line each: type, key, value).
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

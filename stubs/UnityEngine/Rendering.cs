@@ -60,6 +60,11 @@ namespace UnityEngine
 		/// Seen when drawn: enabled on an active object.
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
+		public Material sharedMaterial
+		{
+			get { return _shared.Length > 0 ? _shared[0] : null; }
+			set { if (_shared.Length == 0) _shared = new Material[1]; _shared[0] = value; }
+		}
 		public Material[] sharedMaterials { get { return (Material[])_shared.Clone(); } set { _shared = (Material[])value.Clone(); } }
 
 		public Material material

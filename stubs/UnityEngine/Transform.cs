@@ -33,7 +33,7 @@ namespace UnityEngine
 
 		#region hierarchy
 		public Transform parent { get { return _parent; } set { Attach(value, true); } }
-		public Transform root { get { return _parent is null ? this : _parent.root; } }
+		internal Transform root { get { return _parent is null ? this : _parent.root; } }
 		public Transform GetChild(int index) { return _children[index]; }
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
@@ -94,7 +94,6 @@ namespace UnityEngine
 		/// The old form: turns about a world axis through its own position, by radians.
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 dir = worldPosition - position;

@@ -28,6 +28,8 @@ public class InputController : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		// the runners of a scene loaded before are gone with it; this scene's hook on once it is initialized
+		InputEvent = null;
 	}
 
 	void Start()
