@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using static Scene;
 using P = PowerupsController.PowerupType;
@@ -46,6 +47,7 @@ public static class GameScene
 
 		GameController gc = Obj("GameController", null).AddComponent<GameController>();
 		gc.checkEnergy = true;
+		gc.alwaysContinue = true;
 		gc.floor = Mesh("Floor", null).gameObject;
 		gc.FootballPrefab = Prefab("Ball");
 		gc.FootballPrefab.AddComponent<BallAnimation>();
@@ -59,7 +61,6 @@ public static class GameScene
 		gc.go_StarUpgradeEff = new[] { null, Effect("StarUpgrade1", 1f), Effect("StarUpgrade2", 1f), Effect("StarUpgrade3", 1f) };
 		gc.comboBonusRequirement = new[] { 0, 30, 50, 80 };
 		gc.comboGetBonusScore = new[] { 0, 100, 250, 500 };
-		gc.customLocalNotificationList = new List<CustomLocalNotification>();
 		AudioController music = Add<AudioController>("Music", gc.transform);
 		music.titleMusic = "title";
 		music.charShopMusic = "character_store";
@@ -84,26 +85,26 @@ public static class GameScene
 		}
 
 		Dictionary<string, CellCollider> t = new Dictionary<string, CellCollider>();
-		foreach (string name in new[] { "Opening", "Switch", "Tunnel", "TunnelInterior", "I", "L", "T", "Half", "HalfFront", "HalfRear", "HalfBoth", "HalfWide", "Broken", "Jump", "JumpDuck", "Duck" })
+		foreach (string name in new[] { "opening", "Switch", "Tunnel", "TunnelInterior", "I", "L", "T", "I_Half", "I_Half_Front", "I_Half_Rear", "I_Half_Both", "I_Half_Wide", "I_Broken", "I_Jump", "I_JumpDuck", "I_Duck" })
 			t[name] = Model("Tile_" + name).AddComponent<CellCollider>();
 		Gap(t["Switch"]);
-		Gap(t["Broken"]);
-		Lean(t["Half"], 1, 0f, 1f, -0.6f, 0.15f);
-		Lean(t["HalfFront"], 1, 0f, 0.5f, -0.6f, 0.15f);
-		Lean(t["HalfRear"], 1, 0.5f, 1f, -0.6f, 0.15f);
-		Lean(t["HalfBoth"], 1, 0f, 0.35f, -0.6f, 0.1f);
-		Lean(t["HalfBoth"], 2, 0.65f, 1f, -0.1f, 0.6f);
-		Lean(t["HalfWide"], 1, 0f, 1f, -0.6f, 0.3f);
-		t["Jump"].jumpActive = true;
-		t["Jump"].jumpStart = 0.45f;
-		t["Jump"].jumpEnd = 0.55f;
-		foreach (string name in new[] { "JumpDuck", "Duck" })
+		Gap(t["I_Broken"]);
+		Lean(t["I_Half"], 1, 0f, 1f, -0.6f, 0.15f);
+		Lean(t["I_Half_Front"], 1, 0f, 0.5f, -0.6f, 0.15f);
+		Lean(t["I_Half_Rear"], 1, 0.5f, 1f, -0.6f, 0.15f);
+		Lean(t["I_Half_Both"], 1, 0f, 0.35f, -0.6f, 0.1f);
+		Lean(t["I_Half_Both"], 2, 0.65f, 1f, -0.1f, 0.6f);
+		Lean(t["I_Half_Wide"], 1, 0f, 1f, -0.6f, 0.3f);
+		t["I_Jump"].jumpActive = true;
+		t["I_Jump"].jumpStart = 0.45f;
+		t["I_Jump"].jumpEnd = 0.55f;
+		foreach (string name in new[] { "I_JumpDuck", "I_Duck" })
 		{
 			t[name].duckActive = true;
 			t[name].duckStart = 0.45f;
 			t[name].duckEnd = 0.55f;
 		}
-		t["JumpDuck"].canJumpOverDuck = true;
+		t["I_JumpDuck"].canJumpOverDuck = true;
 
 		GameObject confetti = Prefab("Confetti");
 		confetti.AddComponent<ParticleSystem>();
@@ -154,28 +155,16 @@ public static class GameScene
 		theme.themeName = name;
 		theme.backGroundColor = color;
 		theme.BGM = "bgm_" + name;
-		theme.floorMaterial = new Material("Floor_" + name);
 		theme.t_skybox = new Texture2D(256, 256);
 		theme.t_skybox.name = "Sky_" + name;
 		theme.particlesOnCam = particles;
 		theme.decoArch = arch;
 		theme.decoObject = deco;
-		theme.tile_opening = t["Opening"].gameObject;
-		theme.tileSwitch = t["Switch"].gameObject;
-		theme.tileTunnel = t["Tunnel"].gameObject;
-		theme.tileTunnelInterior = t["TunnelInterior"].gameObject;
-		theme.tileA_I = theme.tileB_I = t["I"].gameObject;
-		theme.tileA_I_Half = theme.tileB_I_Half = t["Half"].gameObject;
-		theme.tileA_I_Half_Front = theme.tileB_I_Half_Front = t["HalfFront"].gameObject;
-		theme.tileA_I_Half_Rear = theme.tileB_I_Half_Rear = t["HalfRear"].gameObject;
-		theme.tileA_I_Half_Both = theme.tileB_I_Half_Both = t["HalfBoth"].gameObject;
-		theme.tileA_I_Half_Wide = theme.tileB_I_Half_Wide = t["HalfWide"].gameObject;
-		theme.tileA_I_Broken = theme.tileB_I_Broken = t["Broken"].gameObject;
-		theme.tileA_I_Jump = theme.tileB_I_Jump = t["Jump"].gameObject;
-		theme.tileA_I_JumpDuck = theme.tileB_I_JumpDuck = t["JumpDuck"].gameObject;
-		theme.tileA_I_Duck = theme.tileB_I_Duck = t["Duck"].gameObject;
-		theme.tileA_L = theme.tileB_L = t["L"].gameObject;
-		theme.tileA_T = theme.tileB_T = t["T"].gameObject;
+		foreach (FieldInfo f in typeof(RoadTheme).GetFields())
+		{
+			if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("tile"))
+				f.SetValue(theme, t[f.Name.Substring(f.Name.StartsWith("tileA_") || f.Name.StartsWith("tileB_") ? 6 : 4).TrimStart('_')].gameObject);
+		}
 		return theme;
 	}
 
@@ -191,20 +180,25 @@ public static class GameScene
 		GameObject stamina = Prefab("StaminaTile");
 		Powerup(Obj("Stamina", stamina.transform), P.Stamina).transform.localPosition = new Vector3(0, 0.8f, 0);
 		powerups.poolInstanceCount = 3;
-		powerups.staminaTile_Switch = powerups.staminaTile_I = powerups.staminaTile_I_Half = powerups.staminaTile_I_Half_Front = powerups.staminaTile_I_Half_Rear
-			= powerups.staminaTile_I_Half_Both = powerups.staminaTile_I_Half_Wide = powerups.staminaTile_I_Broken = powerups.staminaTile_I_Jump
-			= powerups.staminaTile_I_JumpDuck = powerups.staminaTile_I_Duck = powerups.staminaTile_L = powerups.staminaTile_T = stamina;
+		SetAll(powerups, "staminaTile_", stamina);
 
 		BombsController bombs = Obj("BombsController", null).AddComponent<BombsController>();
 		GameObject bombTile = Prefab("BombTile");
 		GameObject bomb = Mesh("Bomb", bombTile.transform).gameObject;
-		bomb.transform.localPosition = new Vector3(0, 0.8f, 0);
+		bomb.transform.localPosition = new Vector3(0, 0.6f, 0);
 		bomb.AddComponent<AudioSource>();
 		bomb.AddComponent<BombController>();
 		bombs.poolInstanceCount = 3;
-		bombs.bombTile_Switch = bombs.bombTile_I = bombs.bombTile_I_Half = bombs.bombTile_I_Half_Front = bombs.bombTile_I_Half_Rear
-			= bombs.bombTile_I_Half_Both = bombs.bombTile_I_Half_Wide = bombs.bombTile_I_Broken = bombs.bombTile_I_Jump
-			= bombs.bombTile_I_JumpDuck = bombs.bombTile_I_Duck = bombs.bombTile_L = bombs.bombTile_T = bombTile;
+		SetAll(bombs, "bombTile_", bombTile);
+	}
+
+	static void SetAll(object target, string prefix, GameObject prefab)
+	{
+		foreach (FieldInfo f in target.GetType().GetFields())
+		{
+			if (f.Name.StartsWith(prefix))
+				f.SetValue(target, prefab);
+		}
 	}
 
 	static GameObject Powerup(GameObject go, P type)

@@ -11,7 +11,7 @@ public static class InitScene
 	public const string Name = "Init";
 	public const string GameSceneName = "Game";
 	public static readonly string[] characters = { "penguin", "lizard", "rabbit", "panda", "penguin_xmas", "hamster" };
-	static readonly CurrencyType[] _currencies = { CurrencyType.Coin, CurrencyType.Coin, CurrencyType.Coin, CurrencyType.Gem, CurrencyType.Gem, CurrencyType.Friends };
+	static readonly CurrencyType[] _currencies = { CurrencyType.Coin, CurrencyType.Coin, CurrencyType.Coin, CurrencyType.Gem, CurrencyType.IAP, CurrencyType.Friends };
 
 	public static void Build()
 	{

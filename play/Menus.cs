@@ -74,11 +74,6 @@ public static class Menus
 		Buttons(title, "PlayButton", E.TapToStart, "OptionsButton", E.Options, "StoreButton", E.Store, "CharacterStoreButton", E.CharacterStore,
 			"MissionsButton", E.Mission, "RankingButton", E.Ranking, "FacebookRankingButton", E.FBRanking, "CoinsShopButton", E.IAP,
 			"ReferralButton", E.Referral, "PokeButton", E.Poke);
-		UITexture glow = Add<UITexture>("TitleGlow", title);
-		glow.material = new Material("TitleGlow");
-		TweenVertexLitEmissive emissive = glow.gameObject.AddComponent<TweenVertexLitEmissive>();
-		emissive.style = UITweener.Style.PingPong;
-		emissive.emissiveColorEnd = new Color(1, 0.9f, 0.2f);
 		EnergyViewController energy = Add<EnergyViewController>("Energy", title);
 		energy.energyBtn = Obj("EnergyBonus", energy.transform);
 		energy.timer = Label("EnergyTimer", energy.transform);
@@ -93,8 +88,13 @@ public static class Menus
 		Transform hud = Screen(S.playing, "HUD");
 		_screens[(int)S.askQAQuestion] = _screens[(int)S.askForContinue] = hud.gameObject;
 		Buttons(hud, "PauseButton", E.Pause, "CameraButton", E.LeftCamera);
-		Button("Ahead1000Button", hud).AddComponent<UtilButton>().utilType = StoreUtil.UtilityType.Ahead1000;
-		Button("Ahead2500Button", hud).AddComponent<UtilButton>().utilType = StoreUtil.UtilityType.Ahead2500;
+		AheadButtons ahead = _ui.gameObject.AddComponent<AheadButtons>();
+		ahead.ahead1000Btn = Button("Ahead1000Button", hud);
+		ahead.ahead1000Btn.AddComponent<UtilButton>().utilType = StoreUtil.UtilityType.Ahead1000;
+		ahead.ahead2500Btn = Button("Ahead2500Button", hud);
+		ahead.ahead2500Btn.AddComponent<UtilButton>().utilType = StoreUtil.UtilityType.Ahead2500;
+		ahead.ahead1000Btn.SetActive(false);
+		ahead.ahead2500Btn.SetActive(false);
 		gc.puMagnet = Icon(hud, "Magnet", "magnetLabel", out gc.tc_Magnet);
 		gc.puInvis = Icon(hud, "Invisibility", "invisLabel", out gc.tc_Invis);
 		gc.puBoost = Icon(hud, "Boost", "boostLabel", out gc.tc_Boost);
@@ -264,7 +264,6 @@ public static class Menus
 		post.go_MissionBtn = row;
 		post.uiDragCam = Add<UIDraggableCamera>("ReportDragCamera", report);
 		post.scrollPageTran = Obj("DoneMissions", report).transform;
-		post.scrollCam = Add<UICamera>("ReportCamera", report);
 
 		Transform over = Screen(S.gameOver, "GameOverScreen");
 		Tween<TweenScale>(over.gameObject).from = new Vector3(0.5f, 0.5f, 0.5f);
@@ -277,23 +276,11 @@ public static class Menus
 		gc.tournamentResultButton = Button("TournamentButton", over, E.CompleteTournament);
 		Buttons(over, "GameOverMainMenuButton", E.BackMenuFromGameOver, "GameOverStoreButton", E.Store);
 
-		GameObject fbRow = Prefab("FacebookRow");
-		FacebookBtnInfo info = fbRow.AddComponent<FacebookBtnInfo>();
-		info.uiLabel_UserName = Label("FriendName", fbRow.transform);
-		info.uiLabel_Score = Label("FriendScore", fbRow.transform);
-		info.uiLabel_Rank = Label("FriendRank", fbRow.transform);
-		info.uiTexture_UserPic = Add<UITexture>("FriendPicture", fbRow.transform);
-		info.uiss_BackGround = Sprite<UISlicedSprite>("FriendBackground", fbRow.transform, "UI_icon_v");
-		fbRow.AddComponent<UIDragCamera>();
 		Transform fbList = Screen(S.facebookList, "FacebookListScreen");
 		FacebookRankingController ranking = Add<FacebookRankingController>("FacebookRanking", _ui);
 		ranking.facebookLoginBtn = Button("FacebookLoginButton", fbList);
 		ranking.facebookLoginBtn.AddComponent<FacebookBtn>();
 		Localized("FacebookLoginText", ranking.facebookLoginBtn.transform, "Login Facebook");
-		ranking.facebookBtnGenTran = Obj("FacebookRows", fbList).transform;
-		ranking.go_FacebookBtn = fbRow;
-		ranking.uiDragCam = Add<UIDraggableCamera>("FacebookDragCamera", fbList);
-		ranking.userMaterial = new Material("FacebookUser");
 		ranking.uiLabel_Loading = Label("LoadingLabel", fbList, "Loading...");
 		ranking.tc_Loading = Tween<TweenColor>(ranking.uiLabel_Loading.gameObject);
 		Button("FacebookListBackButton", fbList, E.MainMenu);

@@ -16,10 +16,6 @@ public static class Shop
 		shop.root_UI = screen;
 		shop.root_objects = Hidden("CharacterStoreStage", null);
 		shop.root_objects.transform.position = new Vector3(50, 0, 0);
-		Camera_Orbit orbit = Add<Camera_Orbit>("StageOrbit", shop.root_objects.transform);
-		orbit.target = shop.root_objects;
-		orbit.orbitDistance = 8f;
-		orbit.orbitSpeed = 10f;
 		shop.previewOrder = InitScene.characters;
 		shop.autoPlayRandomIdleAnimations = true;
 		shop.storeCharacterData = new CharacterShopController.CharacterData[InitScene.characters.Length];
@@ -37,10 +33,6 @@ public static class Shop
 			avatars.Add(at.GetComponentsInChildren<SkinnedMeshRenderer>(true)[0]);
 		}
 
-		UITexture spot = Add<UITexture>("StageSpotlight", ui);
-		spot.material = new Material("StageSpotlight");
-		spot.gameObject.AddComponent<TweenVertexLit>().mainColorEnd = new Color(1, 0.9f, 0.2f);
-		spot.gameObject.AddComponent<TweenVertexLitColor>().specColorEnd = Color.white;
 		shop.storeCharacter = Button("BuyCharacterButton", ui).AddComponent<StoreCharacter>();
 		shop.storeCharacter.uiLabel_price = Label("CharacterPrice", shop.storeCharacter.transform);
 		shop.storeCharacter.uis_currency = Sprite("CharacterCurrency", shop.storeCharacter.transform, "UI_icon_l");
@@ -56,13 +48,10 @@ public static class Shop
 		shop.previousBtn = Sprite<UISlicedSprite>("PreviousArrow", shop.previousPageButton.transform, "UI_arrow_l");
 		shop.previousBtnColl = shop.previousPageButton.GetComponent<BoxCollider>();
 		shop.goBtn = Button("GoButton", ui, E.CharStoreToStart);
-		shop.backBtn = Button("CharacterStoreBackButton", ui, E.BackMenuFromCharacterStore);
-		shop.nextPagePanel = Point("PagePanel", ui, Vector3.zero);
-		shop.scrollCamera = Point("ScrollCameraPoint", ui, Vector3.zero);
+		Button("CharacterStoreBackButton", ui, E.BackMenuFromCharacterStore);
 		shop.ui_Camera = Add<Camera>("CharacterStoreCamera", ui.parent);
 		shop.ui_CameraDetector = shop.ui_Camera.gameObject.AddComponent<UICamera>();
 		shop.shirtCamera = Add<UICamera>("ShirtCamera", ui.parent);
-		shop.iapPage = Obj("IAPPage", ui);
 		shop.ballMat = new Material("Ball");
 		shop.ballTex0 = Texture("Ball_0");
 		shop.ballTex20000 = Texture("Ball_20000");
@@ -83,12 +72,7 @@ public static class Shop
 		upgrade.uiBtnTween_DisplayUpgrade = ButtonTween(personalise, panel);
 		upgrade.uiBtnTween_HideUpgrade = ButtonTween(personalise, panel);
 		upgrade.uiBtnTween_HideUpgrade.playDirection = UIButtonTween.Direction.Reverse;
-		upgrade.uiBtnTween_DisplayNextPage = ButtonTween(personalise, shop.nextPagePanel.gameObject);
-		upgrade.uiBtnTween_HideNextPage = ButtonTween(personalise, shop.nextPagePanel.gameObject);
-		upgrade.uiBtnTween_DisplayNextPage.enabled = upgrade.uiBtnTween_HideNextPage.enabled = false;
-		upgrade.hudCamera = uiCam;
 		upgrade.scrollCamera = Add<Camera>("UpgradeScrollCamera", ui);
-		upgrade.frameCamera = Add<Camera>("UpgradeFrameCamera", ui);
 
 		List<UpgradeBtnController> upgrades = new List<UpgradeBtnController>();
 		Transform gear = Obj("Gear", panel.transform).transform, shirts = Obj("Shirts", panel.transform).transform;

@@ -392,6 +392,8 @@ public class CharacterShopController : MonoBehaviour
 			
 			_isBackFromPurchasePage = false;
 			_isBackFromPurchaseWithUpgradePage = false;
+			if(PlayerData.isFirstTimeInCharStore)
+				StartCoroutine(startTutorial());
 		}
 		else
 		{

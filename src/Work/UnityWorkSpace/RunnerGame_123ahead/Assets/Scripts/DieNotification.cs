@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The lost-life view: continue for coins or gems, a package when short of them, or a video ad.
+// The lost-life view: at the last life, continue for coins or gems, a package when short of them, or a video ad.
 public class DieNotification : MonoBehaviour {
 	public UILabel uiLabel_price;
 	public GameObject continueBtn;
@@ -30,13 +30,14 @@ public class DieNotification : MonoBehaviour {
 	void refresh()
 	{
 		GameController gameController = GameController.GetInstance();
+		bool lastLife = gameController.lifeLeft <= 0;
 		bool canContinue = gameController.canContinue();
-		uiLabel_price.text = gameController.getContinuePrice().ToString();
-		continueBtn.SetActive(canContinue);
-		iapBtn.gameObject.SetActive(!canContinue);
-		if(!canContinue)
+		uiLabel_price.text = lastLife ? gameController.getContinuePrice().ToString() : string.Empty;
+		continueBtn.SetActive(lastLife && canContinue);
+		iapBtn.gameObject.SetActive(lastLife && !canContinue);
+		if(lastLife && !canContinue)
 			gameController.setContinueIAPBtn(iapBtn);
-		videoBtn.SetActive(!_isWatchingVideo && MunerisController.GetInstance().HasVideoAds());
+		videoBtn.SetActive(lastLife && !_isWatchingVideo && MunerisController.GetInstance().HasVideoAds());
 	}
 
 	public void WatchVideo()

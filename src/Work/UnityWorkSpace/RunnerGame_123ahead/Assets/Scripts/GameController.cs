@@ -1851,6 +1851,8 @@ public class GameController : MonoBehaviour {
 	
 	void removeListener()
 	{
+		PurchaseController.OnMoneyReceived -= onIAPMoneyReceived;
+		PurchaseController.OnGemReceived -= onIAPGemReceived;
 		RoadController.OnThemeChangeCompleted -= onThemeChangeCompleted;
 		
 		DailyBonusController.OnFinishGetBonusGift -= onFinishGetBonusGift;
