@@ -63,6 +63,7 @@ public static class GameScene
 		gc.comboGetBonusScore = new[] { 0, 100, 250, 500 };
 		AudioController music = Add<AudioController>("Music", gc.transform);
 		music.titleMusic = "title";
+		music.audio.loop = true;
 		music.charShopMusic = "character_store";
 
 		GameObject missions = Obj("Missions", null);
@@ -71,6 +72,21 @@ public static class GameScene
 		Obj("EnergyController", null).AddComponent<EnergyController>();
 		Menus.Build(gc, cam, music.audio);
 		Obj("TestPool", null).AddComponent<Test_Pool>().prefab = Model("PoolTestItem");
+		Camera_Orbit orbit = Add<Camera_Orbit>("OrbitCamera", null);
+		orbit.target = cageObj;
+		orbit.orbitDistance = 4f;
+		orbit.orbitHeight = 1f;
+		orbit.orbitSpeed = 30f;
+		Lit<TweenVertexLit>("VertexLit").mainColorEnd = Color.red;
+		Lit<TweenVertexLitColor>("VertexLitColor").specColorEnd = Color.red;
+		Lit<TweenVertexLitEmissive>("VertexLitEmissive").emissiveColorEnd = Color.red;
+	}
+
+	static T Lit<T>(string name) where T : UITweener
+	{
+		UITexture texture = Add<UITexture>(name, null);
+		texture.material = new Material(name);
+		return Tween<T>(texture.gameObject);
 	}
 
 	static void Road()
@@ -219,6 +235,15 @@ public static class GameScene
 		return effect;
 	}
 
+	// Unity loops these clips; here they last an hour
+	static AnimationClip[] Looping(Animation anim, params string[] names)
+	{
+		AnimationClip[] clips = new AnimationClip[names.Length];
+		for (int i = 0; i < names.Length; i++)
+			anim.AddClip(clips[i] = new AnimationClip(names[i], 3600f), names[i]);
+		return clips;
+	}
+
 	public static GameObject Character(string name, PlayerSkill skill, Transform at)
 	{
 		GameObject go = at.gameObject;
@@ -227,14 +252,14 @@ public static class GameScene
 		PlayerController pc = go.AddComponent<PlayerController>();
 		pc.playerCharacter = name;
 		pc.skill = skill;
-		pc.clipsRun = new List<AnimationClip>(Clips(anim, "run_0", "run_1"));
+		pc.clipsRun = new List<AnimationClip>(Looping(anim, "run_0", "run_1"));
 		pc.clipsJump = new List<AnimationClip>(Clips(anim, "jump_0"));
 		pc.clipsDuck = new List<AnimationClip>(Clips(anim, "slide_0"));
 		pc.clipsStumble = new List<AnimationClip>(Clips(anim, "stumble_0"));
 		pc.clipsDie = new List<AnimationClip>(Clips(anim, "die_0", "die_1"));
-		pc.clipsIdle = new List<AnimationClip>(Clips(anim, "idle_0", "idle_1"));
+		pc.clipsIdle = new List<AnimationClip>(Looping(anim, "idle_0", "idle_1"));
 		pc.clipsActivated = new List<AnimationClip>(Clips(anim, "activated_0"));
-		pc.clipStandby = Clips(anim, "standby_0")[0];
+		pc.clipStandby = Looping(anim, "standby_0")[0];
 		SkinnedMeshRenderer mesh = Add<SkinnedMeshRenderer>("mesh", at);
 		mesh.sharedMaterials = new[] { new Material(name), new Material("Shirt_footballKit_DefaultP") };
 		mesh.gameObject.AddComponent<DynamicMat>();

@@ -16,12 +16,11 @@ public static class InitScene
 	public static void Build()
 	{
 		GameObject init = Obj("Init", null);
-		init.AddComponent<InitController>().progressLabel = Label("ProgressLabel", init.transform);
-
 		GameObject assets = Obj("UIAssets", null);
 		assets.AddComponent<DontDestroy>();
 		font = Add<UIFont>("MainFont", assets.transform);
 		font.replacement = Add<UIFont>("DynamicFont", assets.transform);
+		init.AddComponent<InitController>().progressLabel = Label("ProgressLabel", init.transform);
 		GameObject atlasHolder = Obj("Atlas", null);
 		atlasHolder.AddComponent<DontDestroyOnLoad>();
 		atlas = Add<UIAtlas>("MainAtlas", atlasHolder.transform);

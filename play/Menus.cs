@@ -178,9 +178,10 @@ public static class Menus
 		slider.gameObject.AddComponent<GameSettings_SoundVolume>().slider = slider;
 		slider = Add<UISlider>("SensitivitySlider", options);
 		slider.gameObject.AddComponent<GameSettings_Sensitivity>().slider = slider;
-		_recorder = Add<RecordController>("Record", _ui);
+		_recorder = Hidden("Record", _ui).AddComponent<RecordController>();
 		_recorder.optionCheckbox = Add<UICheckbox>("EveryplayCheckbox", options);
 		_recorder.optionCheckbox.eventReceiver = _recorder.gameObject;
+		_recorder.gameObject.SetActive(true);
 		UICheckbox nextpeer = Add<UICheckbox>("NextpeerCheckbox", options);
 		nextpeer.eventReceiver = gc.gameObject;
 		nextpeer.functionName = "OnActivateNextpeer";

@@ -79,6 +79,14 @@ public static class Shop
 		foreach (U type in new[] { U.Helmet, U.Boots, U.Shield, U.Default, U.Brazil, U.Germany, U.Spain, U.England })
 			upgrades.Add(Upgrade(type, type < U.Argentina ? gear : shirts, cam.camera, uiCam, avatars.ToArray()));
 		shop.upgradeBtnController = upgrades.ToArray();
+		Transform balls = Obj("Balls", panel.transform).transform;
+		foreach (int score in new[] { 0, 20000, 100000 })
+		{
+			UpgradeBtnController ball = Obj("Ball_Btn_" + score, balls).AddComponent<UpgradeBtnController>();
+			ball.utilityType = (U)System.Enum.Parse(typeof(U), "Ball" + score);
+			ball.mCam = cam.camera;
+			ball.UICam = uiCam;
+		}
 
 		shop.tutor_UI = Hidden("CharacterStoreTutorial", ui);
 		Transform tutor = shop.tutor_UI.transform;

@@ -38,12 +38,13 @@ public class EnergyBonusTests
 		Assert.Contains("energy: 4", Play.Do("click PlayButton", "show"));
 		DateTime gameStart = TimeManager.GetCurrentDateTime().AddSeconds(-Time.realtimeSinceStartup);
 		PlayerData.energy = 3;
-		PlayerData.energyChargeStartTime = gameStart.AddSeconds(-2 * 1080 + 8).ToString();
+		PlayerData.energyChargeStartTime = gameStart.AddSeconds(-2 * EnergyController.GetInstance().rechargeSec + 8).ToString();
 		Play.Start(1, Play.PrefsFile);
 		string shown = Play.Do("show");
 		Assert.Contains("energy: 4", shown);
-		Assert.Matches("EnergyTimer: 00:0[1-7]", shown);
-		shown = Play.Do("wait 8", "show");
+		Assert.Matches("EnergyTimer: 00:0[67]", shown);
+		Assert.Matches("EnergyTimer: 00:0[45]", Play.Do("wait 2", "show"));
+		shown = Play.Do("wait 6", "show");
 		Assert.Contains("energy: 5", shown);
 		Assert.Contains("EnergyTimer: +0", shown);
 
@@ -76,7 +77,7 @@ public class EnergyBonusTests
 
 		int rewards = PlayerData.utilsResurrect + PlayerData.utilsAhead1000 + PlayerData.utilsAhead2500 + PlayerData.gems;
 		PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(-10).ToString();
-		string dbg = Play.Do("click CloseDailyBonusButton", "click DailyBonusButton", "wait 1", "show"); Console.Error.WriteLine(dbg); Assert.Contains("Stamp3Mark", dbg);
+		Assert.Contains("Stamp3Mark", Play.Do("click CloseDailyBonusButton", "click DailyBonusButton", "wait 1", "show"));
 		Assert.Contains("IncreaseItem: +1", Play.Do("wait 3.5", "show"));
 		Assert.Contains("state: startMenu", Play.Do("wait 2", "show"));
 		Assert.Equal(rewards + 1, PlayerData.utilsResurrect + PlayerData.utilsAhead1000 + PlayerData.utilsAhead2500 + PlayerData.gems);

@@ -9,6 +9,16 @@ public class StoreUtil : MonoBehaviour {
 	public UILabel uiLabel_price;
 	public UILabel uiLabel_owned;
 
+	void Awake()
+	{
+		PurchaseController.OnUtilUpgraded += onUtilUpgraded;
+	}
+
+	void OnDestroy()
+	{
+		PurchaseController.OnUtilUpgraded -= onUtilUpgraded;
+	}
+
 	void OnEnable()
 	{
 		updateLabels();
@@ -17,7 +27,12 @@ public class StoreUtil : MonoBehaviour {
 	void OnClick()
 	{
 		PurchaseController.GetInstance().tryBuyUtil(getMapping());
-		updateLabels();
+	}
+
+	void onUtilUpgraded(UtilityType type)
+	{
+		if(type == utilityType)
+			updateLabels();
 	}
 
 	UtilMapping getMapping()

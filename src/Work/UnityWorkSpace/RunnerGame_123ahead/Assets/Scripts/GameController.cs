@@ -1877,6 +1877,7 @@ public class GameController : MonoBehaviour {
 		
 		CoinController.CoinEvent -= coinEvent;
 		PowerupsController.PowerupEvent -= powerupEvent;
+		PlayerController.PlayerEvent -= playerEvent;
 		
 		DialogController.OnDialogClicked -= onDialogClicked;
 	}
