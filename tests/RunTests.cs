@@ -210,13 +210,14 @@ public class RunTests
 		Pass(P.Invisible);
 		Assert.True(GC.puInvis.gameObject.activeSelf && GC.playerControllers[0].isInvisible);
 		Assert.Matches("invisLabel: [1-8]", Play.Do("show"));
-		RunTo(T.I_Tile, 0.1f);
+		RunTo(T.I_Tile_Jump, 0.9f);
 
 		Pass(P.Boost);
 		Assert.True(GC.puBoost.gameObject.activeSelf && PM.isBoosting);
 		for (int i = 0; i < 100 && PM.isBoosting; i++)
 			Play.Do("wait 0.1");
-		Assert.True(PM.currentDirection != D.north && GC.puInvis.gameObject.activeSelf && !GC.puBoost.gameObject.activeSelf);
+		Assert.True(GC.puInvis.gameObject.activeSelf && !GC.puBoost.gameObject.activeSelf);
+		Assert.True(PM.currentCell.position.x != 0f && PM.currentCell.direction == PM.currentDirection);
 		Assert.True(GC.playerControllers[0].isInvisible);
 
 		Pass(P.Question);

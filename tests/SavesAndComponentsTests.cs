@@ -12,7 +12,7 @@ using Xunit;
 public class SavesAndComponentsTests
 {
 	// What Debug.Log and the commands printed.
-	public static string Log(Action action)
+	static string Log(Action action)
 	{
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
@@ -22,13 +22,13 @@ public class SavesAndComponentsTests
 		return log.ToString();
 	}
 
-	public static string Log(params string[] commands)
+	static string Log(params string[] commands)
 	{
 		return Log(() => Console.Write(Play.Do(commands)));
 	}
 
 	// Plays a run with no steering until the last life is lost and closed.
-	public static string RunToTheEnd()
+	static string RunToTheEnd()
 	{
 		string log = Log("click PlayButton");
 		for (int i = 0; i < 60 && GameController.GetInstance().currentGameState != GameController.gameState.gameOver
