@@ -70,6 +70,7 @@ public class RunTests
 		string lang = Environment.GetEnvironmentVariable("LANG");
 		try
 		{
+			EngineHost.Reset();
 			PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "runnergame-tests", Guid.NewGuid().ToString("N"), "prefs.txt");
 			PlayerPrefs.SetString("saveVersion", "1");
 			PlayerPrefs.SetString("highestScore", new TEA().Encrypt("4321", SystemInfo.deviceUniqueIdentifier));
@@ -267,7 +268,10 @@ public class RunTests
 	public void ScoreIsTheMultiplierTimesDistanceFiveACoinAndTheComboBonuses()
 	{
 		Play.Start();
-		Play.Do("click PlayButton", "wait 1.5", "click PauseButton");
+		Play.Do("click PlayButton");
+		RunTo(T.I_Tile_Jump, 0.45f);
+		Assert.Equal(PlayerAction.dying, PM.GetActivePlayerController().currentAction);
+		Play.Do("pause true", "pause false", "click QuitRunButton", "click PlayButton", "wait 1.5", "click PauseButton");
 		int[] levels = { 30, 50, 80, 80 };
 		string[] bonus = { "+100", "+250", "+500", "+500" };
 		for (int i = 0; i < levels.Length; i++)

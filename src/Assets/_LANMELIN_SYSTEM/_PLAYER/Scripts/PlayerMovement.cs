@@ -157,7 +157,7 @@ public class PlayerMovement : MonoBehaviour {
 	public void Reset()
 	{
 		currentDirection = pendingDirection = RoadCell.cellDirection.north;
-		_isBoosting = _pendingDuck = _pendingJump = false;
+		_isBoosting = _pendingDuck = _pendingJump = isDying = false;
 		_tilt = 0f;
 		currentCell = RoadController.GetInstance().roadCells[0];
 		_cellProgress = _cellProgressLastFrame = 0f;
