@@ -1,14 +1,15 @@
 using UnityEngine;
 using System;
 
-// The game's clock: the date at start plus the time the game has run since.
+// The game's clock: the date at start plus the time the game has run since, never behind the device's clock.
 public class TimeManager
 {
 	private static DateTime _startDateTime = DateTime.Now;
 
 	public static DateTime GetCurrentDateTime()
 	{
-		return _startDateTime.AddSeconds(Time.realtimeSinceStartup);
+		DateTime gameTime = _startDateTime.AddSeconds(Time.realtimeSinceStartup);
+		return gameTime > DateTime.Now ? gameTime : DateTime.Now;
 	}
 
 	public static DateTime GetTargetDateTime(float seconds)
