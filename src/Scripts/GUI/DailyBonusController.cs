@@ -75,7 +75,7 @@ public class DailyBonusController : MonoBehaviour {
 
     void checkGetStamp() {
         if (PlayerData.nextCollectStampTime == string.Empty) {
-            PlayerData.nextCollectStampTime = DateTime.Now.ToString();
+            PlayerData.nextCollectStampTime = TimeManager.GetCurrentDateTime().ToString();
         }
         float timeDiff = (float)(DateTime.Parse(PlayerData.nextCollectStampTime) - TimeManager.GetCurrentDateTime()).TotalSeconds;
         if (timeDiff < 0 && PlayerPrefs.HasKey("LastTutorial")) {
@@ -88,7 +88,7 @@ public class DailyBonusController : MonoBehaviour {
             return;
         }
         if (PlayerData.nextCollectStampTime == string.Empty) {
-            PlayerData.nextCollectStampTime = DateTime.Now.ToString();
+            PlayerData.nextCollectStampTime = TimeManager.GetCurrentDateTime().ToString();
         }
         float timeDiff = (float)(DateTime.Parse(PlayerData.nextCollectStampTime) - TimeManager.GetCurrentDateTime()).TotalSeconds;
         if (timeDiff < 0) {

@@ -1,15 +1,14 @@
 using UnityEngine;
 using System;
 
-// The game's clock: the date at start plus the time the game has run since, never behind the device's clock.
+// The game's clock: the date at start plus the time the game has run since.
 public class TimeManager
 {
 	private static DateTime _startDateTime = DateTime.Now;
 
 	public static DateTime GetCurrentDateTime()
 	{
-		DateTime gameTime = _startDateTime.AddSeconds(Time.realtimeSinceStartup);
-		return gameTime > DateTime.Now ? gameTime : DateTime.Now;
+		return _startDateTime.AddSeconds(Time.realtimeSinceStartup);
 	}
 
 	public static DateTime GetTargetDateTime(float seconds)
