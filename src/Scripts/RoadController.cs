@@ -283,6 +283,7 @@ public class RoadController : MonoBehaviour
 		if (pickups && cell.bombObject == null && GameController.GetInstance().checkStamina && Random.value < 0.1f)
 		{
 			PowerupsController.GetInstance().attachStaminaToCell(cell, GlobalSettings.GetInstance().staminaPerGame * 0.25f);
+			_tutorial = 4;
 		}
 		if (pickups && plain && cell.bombObject == null && cell.staminaObject == null)
 		{
