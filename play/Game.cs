@@ -159,7 +159,7 @@ public static class Game
 	static KeyCode ParseKey(string name)
 	{
 		KeyCode k;
-		if (Enum.TryParse(name, true, out k) || Enum.TryParse(name + "Arrow", true, out k))
+		if (Enum.TryParse(name, true, out k))
 			return k;
 		throw new ArgumentException("no key named " + name);
 	}

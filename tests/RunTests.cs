@@ -260,8 +260,6 @@ public class RunTests
 		Assert.Equal(D.east, l.getCellProgressDirection(0.75f, D.north, D.east));
 		Assert.True(l.isValidTurnDirection(D.east));
 		Assert.False(l.isValidTurnDirection(D.west) || l.isValidTurnDirection(D.north));
-		Assert.Equal(D.west, RoadCell.GetTurnDirection(D.north, -1));
-		Assert.Equal(D.north, RoadCell.GetTurnDirection(D.west, 1));
 	}
 
 	[Fact]

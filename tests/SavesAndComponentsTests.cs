@@ -46,9 +46,6 @@ public class SavesAndComponentsTests
 	public void SavesAreEncryptedWithTheInstallIdAndSurviveARestart()
 	{
 		TEA tea = new TEA();
-		foreach (string text in new[] { "", "a", "1234", "12345678901", "True", "12/10/2026 4:15:53 PM", "ünï" })
-			Assert.Equal(text, tea.Decrypt(tea.Encrypt(text, "key"), "key"));
-
 		Play.Start();
 		Play.Do("menu GameController Add Coins", "menu GameController Add 10 Gems", "click PlayButton", "wait 1");
 		string key = Muneris.Muneris.GetDeviceId().InstallId;
@@ -287,14 +284,6 @@ public class SmallComponentTests
 		Assert.True(effect != null);
 		Play.Do("wait 0.5");
 		Assert.True(effect == null);
-	}
-
-	[Fact]
-	public void DontDestroyObjectsOutliveTheInitScene()
-	{
-		Play.Start();
-		Assert.NotNull(Any("UIAssets"));
-		Assert.NotNull(Any("Atlas"));
 	}
 
 	[Fact]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 // Builds the road ahead of the runners from the current RoadTheme's pools, dresses each tile and gives the tiles back behind them.
-// Host gives: roadThemes (RoadTheme objects with all their tile prefabs) and coinRow (a prefab whose children carry CoinController; it is laid at runner height).
 public class RoadController : MonoBehaviour
 {
 	public static event System.Action<RoadTheme> OnThemeChangeCompleted;

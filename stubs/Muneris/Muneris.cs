@@ -9,8 +9,8 @@
 //   Muneris.Muneris.RequestPurchase(packageId)                 IPurchaseStatusCallback.OnProductPackagePurchase(package, VirtualStoreException): not paid
 //   Muneris.Facebook.Facebook.IsLoggedIn() / Login() / Logout() never logged in; Login ends in OnFacebookLogin(FacebookSessionException)
 //   Muneris.ReferenceManager.INSTANCE.CurrentActivity
-// A test's own deliveries: DeliverPurchase(ProductPackage), DeliverProductMessage(ProductMessage),
-//   DeliverTextMessage(TextMessage), DeliverNewAppVersion(NewAppVersion).
+// A test's own deliveries: DeliverProductMessage(ProductMessage), DeliverTextMessage(TextMessage),
+//   DeliverNewAppVersion(NewAppVersion).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -139,11 +139,6 @@ namespace Muneris
 			ProductPackage package = new ProductPackage(packageId);
 			VirtualStoreException ex = new VirtualStoreException("package " + packageId + " was not paid: no store here");
 			Callbacks.Deliver<IPurchaseStatusCallback>(c => c.OnProductPackagePurchase(package, ex));
-		}
-
-		public static void DeliverPurchase(ProductPackage package)
-		{
-			Callbacks.Deliver<IPurchaseStatusCallback>(c => c.OnProductPackagePurchase(package, null));
 		}
 
 		public static void DeliverProductMessage(ProductMessage message)

@@ -4,13 +4,12 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
 	public float delay = 0f;
 	public float duration = 1f;
-	public int tweenGroup = 0;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	internal System.Action<UITweener> onFinished;
@@ -34,9 +33,7 @@ public abstract class UITweener : MonoBehaviour
 			return;
 		}
 		_factor += (duration > 0f ? delta / duration : 1f) * (_forward ? 1f : -1f);
-		if (style == Style.Loop && (_factor > 1f || _factor < 0f))
-			_factor -= Mathf.Floor(_factor);
-		else if (style == Style.PingPong && (_factor > 1f || _factor < 0f))
+		if (style == Style.PingPong && (_factor > 1f || _factor < 0f))
 		{
 			_factor = _factor > 1f ? 2f - _factor : -_factor;
 			_forward = !_forward;
@@ -83,11 +80,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		_forward = forward;
 		enabled = true;
-	}
-
-	public void Toggle()
-	{
-		Play(_factor <= 0f);
 	}
 
 	public void Reset()
@@ -162,39 +154,28 @@ public class TweenTransform : UITweener
 
 public class UIButtonTween : MonoBehaviour
 {
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-	public enum Trigger { OnClick, OnPress }
+	public enum Direction { Reverse = -1, Forward = 1 }
 
 	public GameObject tweenTarget;
-	public int tweenGroup = 0;
-	public bool includeChildren = false;
 	public Direction playDirection = Direction.Forward;
-	public Trigger trigger = Trigger.OnClick;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	int _pending;
 
 	void OnClick()
 	{
-		if (enabled && trigger == Trigger.OnClick) Play(true);
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (enabled && trigger == Trigger.OnPress) Play(isPressed);
+		if (enabled) Play(true);
 	}
 
 	public void Play(bool forward)
 	{
 		GameObject go = tweenTarget != null ? tweenTarget : gameObject;
 		if (!go.activeInHierarchy) return;
-		UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
+		UITweener[] tweens = go.GetComponents<UITweener>();
 		_pending = 0;
 		foreach (UITweener tw in tweens)
 		{
-			if (tw.tweenGroup != tweenGroup) continue;
-			if (playDirection == Direction.Toggle) tw.Toggle();
-			else tw.Play(playDirection == Direction.Forward ? forward : !forward);
+			tw.Play(playDirection == Direction.Forward ? forward : !forward);
 			tw.onFinished = Finished;
 			_pending++;
 		}

@@ -14,7 +14,6 @@ namespace UnityEngine
 	/// Plays one clip at a time, for the clip's length (scaled time).
 	public class Animation : Behaviour
 	{
-		public AnimationClip clip;
 		List<string> _names = new List<string>();
 		List<AnimationClip> _clips = new List<AnimationClip>();
 		[System.NonSerialized] AnimationClip _playing;

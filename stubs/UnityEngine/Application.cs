@@ -66,14 +66,10 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		/// Made from the machine's id, so it stays the same on this machine.
+		/// Made from the machine's name, so it stays the same on this machine.
 		public static string deviceUniqueIdentifier
 		{
-			get
-			{
-				string id = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
-				return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(id))).ToLowerInvariant();
-			}
+			get { return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); }
 		}
 	}
 
@@ -83,7 +79,8 @@ namespace UnityEngine
 		public static int height { get { return 640; } }
 	}
 
-	/// Assets asked for by path: a blank one named after the path (a material from a Materials folder), the same one each time.
+	/// Assets asked for by path: a blank one named after the path (a material from a Materials folder, a silent clip of 1 s from
+	/// Sounds/ or of 120 s from Music/), the same one each time.
 	public static class Resources
 	{
 		internal static Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
@@ -93,7 +90,9 @@ namespace UnityEngine
 			Object asset;
 			if (!_loaded.TryGetValue(path, out asset))
 			{
-				asset = path.Contains("Materials/") ? new Material() : new Object();
+				asset = path.Contains("Materials/") ? new Material()
+					: path.StartsWith("Sounds/") ? new AudioClip { length = 1f }
+					: path.StartsWith("Music/") ? new AudioClip { length = 120f } : new Object();
 				asset.name = path.Substring(path.LastIndexOf('/') + 1);
 				_loaded[path] = asset;
 			}

@@ -3,10 +3,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		/// A silent clip with this name and length in seconds.
-		public AudioClip(string name, float length) { this.name = name; this.length = length; }
-
-		public float length { get; private set; }
+		/// A silent clip: its length in seconds is all it has.
+		public float length { get; internal set; }
 	}
 
 	/// Playing follows the host's clock: it stops after the clip's length (scaled by pitch) unless it loops.

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None, Escape, B, M, N, S, UpArrow, DownArrow, RightArrow, LeftArrow
+		Escape, B, M, N, S
 	}
 
 	public static class Input

@@ -140,7 +140,6 @@ namespace UnityEngine
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 	}
@@ -176,33 +175,11 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
-	public struct Keyframe
-	{
-		public float time, value;
-
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
-	}
-
-	/// A curve of keys read by straight lines between them.
+	/// A curve with no keys (as the scene gives it): it reads 0 everywhere.
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public float Evaluate(float time)
-		{
-			if (keys == null || keys.Length == 0) return 0f;
-			if (time <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (time <= keys[i].time)
-				{
-					Keyframe a = keys[i - 1], b = keys[i];
-					return b.time > a.time ? a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time) : b.value;
-				}
-			return keys[keys.Length - 1].value;
-		}
+		public float Evaluate(float time) { return 0f; }
 	}
 
 	public static class Random

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float depth;
 		public Color backgroundColor = Color.black;
 		public bool orthographic;
-		public float orthographicSize = 5f;
 
 		/// The first enabled camera tagged "MainCamera" on an active object.
 		public static Camera main
@@ -25,8 +24,8 @@ namespace UnityEngine
 		}
 		public static Camera mainCamera { get { return main; } }
 
-		/// Screen pixels per world unit, at distance 1 when perspective.
-		float Scale { get { return Screen.height * 0.5f / (orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad)); } }
+		/// Screen pixels per world unit, at distance 1 when perspective (an orthographic view is 5 units high each side).
+		float Scale { get { return Screen.height * 0.5f / (orthographic ? 5f : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad)); } }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// A chaser's place and move, as CellCollider reads them (nothing in this game moves a chaser). Host gives: nothing.
+// A chaser's place and move, as CellCollider reads them (nothing in this game moves a chaser).
 public class ChaserController : MonoBehaviour
 {
 	public enum chaserAction

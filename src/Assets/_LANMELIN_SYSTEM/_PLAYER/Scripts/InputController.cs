@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Turns a touch swipe (mouse button 0 down, a move, then up) and the arrow keys into the runners' swipe actions. Host gives: nothing.
+// Turns a touch swipe (mouse button 0 down, a move, then up) into the runners' swipe actions.
 public class InputController : MonoBehaviour
 {
 	public enum inputAction
@@ -59,22 +59,6 @@ public class InputController : MonoBehaviour
 					raise(swipe.y > 0f ? inputAction.swipeUp : inputAction.swipeDown);
 				}
 			}
-		}
-		if (Input.GetKeyDown(KeyCode.LeftArrow))
-		{
-			raise(inputAction.swipeLeft);
-		}
-		if (Input.GetKeyDown(KeyCode.RightArrow))
-		{
-			raise(inputAction.swipeRight);
-		}
-		if (Input.GetKeyDown(KeyCode.UpArrow))
-		{
-			raise(inputAction.swipeUp);
-		}
-		if (Input.GetKeyDown(KeyCode.DownArrow))
-		{
-			raise(inputAction.swipeDown);
 		}
 	}
 

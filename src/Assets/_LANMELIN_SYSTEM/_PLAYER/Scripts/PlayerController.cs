@@ -34,7 +34,6 @@ public enum PlayerSkill
 }
 
 // One runner of the team: its moves, its collisions and death, its power-up timers and its animations.
-// Host gives: playerCharacter, skill, the clip lists (each clip also added to its Animation), and optionally effect_slide and the wings/helmet/boots/shield objects.
 public class PlayerController : MonoBehaviour
 {
 	public enum playerCollisionResult

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 // The store's power-up upgrade button (its click buys the next level of its power-up), and the boost's length by the boost level.
-// Host gives: powerupType, and optionally levelLabel.
 public class StorePowerup : MonoBehaviour
 {
 	public PowerupsController.PowerupType powerupType;

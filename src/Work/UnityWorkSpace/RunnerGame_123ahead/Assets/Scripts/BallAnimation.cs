@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The football that rolls along with the runners during a run. Host gives: nothing (GameController sets gameController); the prefab holds the child "DM_ball" whose child has the ball's Renderer.
+// The football that rolls along with the runners during a run.
 public class BallAnimation : MonoBehaviour
 {
 	public GameController gameController;

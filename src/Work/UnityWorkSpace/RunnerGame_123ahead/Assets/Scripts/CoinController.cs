@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// A coin on the road: a runner passing it, or the magnet pulling it in, collects it. Host gives: nothing (the road sets its value).
+// A coin on the road: a runner passing it, or the magnet pulling it in, collects it.
 public class CoinController : MonoBehaviour
 {
 	public enum CoinValue

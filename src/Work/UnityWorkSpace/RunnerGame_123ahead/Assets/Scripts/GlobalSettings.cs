@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The run's tuning values (speeds in cells a second, times in seconds at the start speed). Host gives: nothing; add it before the game objects that read it.
+// The run's tuning values (speeds in cells a second, times in seconds at the start speed).
 public class GlobalSettings : MonoBehaviour
 {
 	private static GlobalSettings _instance;
