@@ -298,4 +298,14 @@ public class RunTests
 		Play.Do("swipe right");
 		Assert.Equal(0, GC.starSegmentLevel);
 	}
+
+	[Fact]
+	public void AReturningPlayerWithTheRoadTutorialsDoneStartsARun()
+	{
+		Play.Start();
+		Play.Do("click PlayButton", "wait 20", "click CloseLostLifeButton", "wait 20", "click CloseLostLifeButton", "wait 20", "click CloseLostLifeButton", "wait 5", "click GameOverMainMenuButton", "click PlayButton", "wait 3");
+		Assert.Equal(3, PlayerData.currentRoadTutorialProgress);
+		Play.Start(1, Play.PrefsFile);
+		Assert.Contains("state: playing", Play.Do("click PlayButton", "wait 3", "show"));
+	}
 }

@@ -252,7 +252,8 @@ public class RoadController : MonoBehaviour
 		bool plain = cell.type == RoadCell.cellType.I_Tile;
 		bool straight = cell.type != RoadCell.cellType.Opening_Tile && cell.type != RoadCell.cellType.I_Tile_Tunnel
 			&& cell.type != RoadCell.cellType.I_Tile_TunnelInterior && cell.type != RoadCell.cellType.L_Tile && cell.type != RoadCell.cellType.T_Tile;
-		bool pickups = straight && _cellsBuilt >= _startCells;
+		// bombs, stamina and power-ups come from their controllers' pools: none on the road built in Start
+		bool pickups = straight && _cellsBuilt >= _startCells && initialized;
 
 		if (plain && Random.value < 0.25f && theme.canFetchArch())
 		{
