@@ -54,6 +54,14 @@ public class LivesTests
 		Until(() => !pm.isBoosting, 20);
 		Assert.InRange(pm.distanceTravelled - start, 150, 160);
 		Assert.Equal(GameController.gameState.playing, Gc.currentGameState);
+
+		Play.Start(6, Play.PrefsFile);
+		Play.Do("click PlayButton", "wait 1.2");
+		pm = PlayerMovement.instance;
+		start = pm.distanceTravelled;
+		Play.Do("click Ahead2500Button");
+		Until(() => !pm.isBoosting, 40);
+		Assert.InRange(pm.distanceTravelled - start, 800, 810);
 	}
 
 	[Fact]

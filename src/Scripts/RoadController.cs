@@ -13,7 +13,7 @@ public class RoadController : MonoBehaviour
 	public GameObject coinRow;
 	public int coinRowCount = 12;
 	public int cellsAhead = 8;
-	public int cellsPerTheme = 60;
+	public int cellsPerTheme = 100;
 
 	[HideInInspector]
 	public List<RoadCell> roadCells = new List<RoadCell>();
