@@ -127,7 +127,7 @@ public static class Game
 	{
 		if (cell.type == RoadCell.cellType.L_Tile || cell.type == RoadCell.cellType.T_Tile)
 			return cell.type + "(" + string.Join("|", cell.exits) + ")";
-		return cell.type + (cell.bombObject != null ? "+bomb" : "") + (cell.powerupType != PowerupsController.PowerupType.NONE ? "+" + cell.powerupType : "");
+		return cell.type + (cell.bombObject != null ? "+bomb" : "") + (cell.powerupType != PowerupsController.PowerupType.NONE ? "+" + cell.powerupType : "") + (cell.staminaObject != null ? "+Stamina" : "");
 	}
 
 	static GameObject Need(string name)
@@ -253,7 +253,7 @@ public static class Game
 		output.WriteLine("views: " + (mc != null ? string.Join(", ", mc.views) : "") + " (top " + (mc != null ? mc.GetTopView().ToString() : "") + ")");
 		output.WriteLine("lives: " + gc.lifeLeft + "  score: " + gc.currentScore + "  coins: " + gc.currentCoins
 			+ "  distance: " + (gc.playerHolder != null ? gc.playerHolder.GetComponent<PlayerMovement>().distanceTravelled : 0)
-			+ "  energy: " + PlayerData.energy);
+			+ "  energy: " + PlayerData.energy + (gc.checkStamina ? "  stamina: " + gc._CurrentStamina.ToString("0.0", _inv) : ""));
 		output.WriteLine("saved coins: " + PlayerData.currency + "  gems: " + PlayerData.gems);
 		PlayerMovement pm = gc.playerHolder != null ? gc.playerHolder.GetComponent<PlayerMovement>() : null;
 		if (pm != null && pm.currentCell != null && Array.IndexOf(_runStates, gc.currentGameState) >= 0)

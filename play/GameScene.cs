@@ -10,6 +10,7 @@ public static class GameScene
 {
 	public static readonly PlayerSkill[] skills = { PlayerSkill.None, PlayerSkill.Magnet, PlayerSkill.BootsMax, PlayerSkill.AllMax, PlayerSkill.HelmMax, PlayerSkill.Shield2 };
 	static GameObject _slideEffect;
+	public static bool checkStamina;
 
 	public static void Build()
 	{
@@ -47,6 +48,7 @@ public static class GameScene
 
 		GameController gc = Obj("GameController", null).AddComponent<GameController>();
 		gc.checkEnergy = true;
+		gc.checkStamina = checkStamina;
 		gc.alwaysContinue = true;
 		gc.floor = Mesh("Floor", null).gameObject;
 		gc.FootballPrefab = Prefab("Ball");

@@ -8,15 +8,17 @@ public static class Program
 	{
 		string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".runnergame", "prefs.txt");
 		int seed = Environment.TickCount;
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		for (int i = 0; i < args.Length; i++)
 		{
-			if (args[i] == "--prefs")
-				prefs = args[i + 1];
-			else if (args[i] == "--seed")
-				seed = int.Parse(args[i + 1]);
+			if (args[i] == "--prefs" && i + 1 < args.Length)
+				prefs = args[++i];
+			else if (args[i] == "--seed" && i + 1 < args.Length)
+				seed = int.Parse(args[++i]);
+			else if (args[i] == "--stamina")
+				GameScene.checkStamina = true;
 			else
 			{
-				Console.Error.WriteLine("usage: play [--prefs FILE] [--seed N]");
+				Console.Error.WriteLine("usage: play [--prefs FILE] [--seed N] [--stamina]");
 				return 2;
 			}
 		}

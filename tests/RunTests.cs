@@ -230,13 +230,17 @@ public class RunTests
 	[Fact]
 	public void StaminaDrainsPickupsRefillItAndEmptyKills()
 	{
+		GameScene.checkStamina = true;
 		Play.Start();
-		GC.checkStamina = true;
+		GameScene.checkStamina = false;
 		Play.Do("click PlayButton", "wait 3");
 		float stamina = GC._CurrentStamina;
 		Assert.True(stamina < 98f);
 		RoadCell cell = Ahead(1);
 		PowerupsController.GetInstance().attachStaminaToCell(cell, 5f);
+		string shown = Play.Do("show");
+		Assert.Matches("energy: 4  stamina: 9[0-9]\\.[0-9]", shown);
+		Assert.Matches("ahead I_Tile\\+Stamina ", shown);
 		RunOnto(cell, 0.6f);
 		Assert.True(GC._CurrentStamina > stamina);
 
