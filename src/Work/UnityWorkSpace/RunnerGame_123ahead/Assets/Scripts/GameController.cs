@@ -364,6 +364,7 @@ public class GameController : MonoBehaviour {
 		else if(Input.GetKeyDown(KeyCode.B))
 		{
 			allAnswerCorrect = true;
+			answeredQuestion = 0;
 			guiEvent(GuiEvents.GuiEventType.AskQuestion);
 		}
 
