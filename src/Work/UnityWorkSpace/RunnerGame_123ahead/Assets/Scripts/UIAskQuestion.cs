@@ -31,6 +31,8 @@ public class UIAskQuestion : MonoBehaviour {
 
 	void OnEnable()
 	{
+		// an answer being marked when the view was hidden is dropped with it
+		isRefreshing = false;
 		RefreshQuestion();
 	}
 
