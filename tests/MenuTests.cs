@@ -29,7 +29,7 @@ public class MenuTests
 	{
 		Play.Start();
 		PlayerData.utilsAhead2500 = 1;
-		string shown = Play.Do("click PlayButton", "wait 1.2", "click Ahead2500Button");
+		string shown = Play.Do("click MissionsButton", "click MissionsBackButton", "click PlayButton", "wait 1.2", "click Ahead2500Button");
 		GameController gc = GameController.GetInstance();
 		for (int i = 0; i < 120 && gc.currentGameState != S.missionReport; i++)
 		{
