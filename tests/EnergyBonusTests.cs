@@ -82,6 +82,12 @@ public class EnergyBonusTests
 		Assert.Contains("state: startMenu", Play.Do("wait 2", "show"));
 		Assert.Equal(rewards + 1, PlayerData.utilsResurrect + PlayerData.utilsAhead1000 + PlayerData.utilsAhead2500 + PlayerData.gems);
 		Assert.Equal(0, PlayerData.numCollectedStamp);
+
+		Play.Start();
+		Play.Do("click DailyBonusButton", "wait 1", "click AddDayButton", "click AddDayButton", "wait 0.6", "click CloseDailyBonusButton", "wait 2",
+			"click DailyBonusButton", "wait 1", "click AddDayButton", "wait 8");
+		Assert.Equal(1, PlayerData.utilsResurrect + PlayerData.utilsAhead1000 + PlayerData.utilsAhead2500 + PlayerData.gems);
+		Assert.Equal(0, PlayerData.numCollectedStamp);
 	}
 
 	[Fact]

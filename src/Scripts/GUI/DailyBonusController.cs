@@ -103,7 +103,7 @@ public class DailyBonusController : MonoBehaviour {
 
     void addStamp() {
         PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(88640).ToString();
-        PlayerData.numCollectedStamp++;
+        PlayerData.numCollectedStamp = Math.Min(PlayerData.numCollectedStamp + 1, 3);
         initDailyBonusPage();
         checkBonus();
     }
