@@ -228,8 +228,10 @@ public class SavesAndComponentsTests
 		Assert.Equal(string.Empty, PlayerData.nextCollectStampTime);
 		Assert.Contains("saved coins: 0  gems: 0", Play.Do("menu GameController Delete All Saves", "show"));
 		PlayerData.currency = 10;
-		Play.Do("menu Init Delete All Saves");
+		Play.Do("menu Init Delete All Saves", "click PlayButton");
 		Assert.False(PlayerPrefs.HasKey("aCoins"));
+		Play.Start(1, Play.PrefsFile);
+		Assert.Contains("saved coins: 0  gems: 0", Play.Do("show"));
 	}
 }
 

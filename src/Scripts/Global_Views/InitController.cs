@@ -129,6 +129,7 @@ public class InitController : MonoBehaviour, Muneris.AppVersionCheck.IAppVersion
 	[ContextMenu("Delete All Saves")]
 	void ResetAll(){
 		PlayerPrefs.DeleteAll();
+		PlayerData.InitSaves();
 	}
 
     public static InitController GetInstance()

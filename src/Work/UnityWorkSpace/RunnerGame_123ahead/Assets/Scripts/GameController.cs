@@ -302,6 +302,7 @@ public class GameController : MonoBehaviour {
 	void ResetAll()
 	{
 		PlayerPrefs.DeleteAll();
+		PlayerData.InitSaves();
 	}
 
 	[ContextMenu("Add Coins")]
