@@ -20,7 +20,7 @@ public static class InitScene
 		assets.AddComponent<DontDestroy>();
 		font = Add<UIFont>("MainFont", assets.transform);
 		font.replacement = Add<UIFont>("DynamicFont", assets.transform);
-		init.AddComponent<InitController>().progressLabel = Label("ProgressLabel", init.transform);
+		init.AddComponent<InitController>().progressLabel = Label("ProgressLabel", null);
 		GameObject atlasHolder = Obj("Atlas", null);
 		atlasHolder.AddComponent<DontDestroyOnLoad>();
 		atlas = Add<UIAtlas>("MainAtlas", atlasHolder.transform);
