@@ -153,6 +153,12 @@ public static class Game
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		if (Camera.main != null)
+		{
+			Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
+			Input.PressMouse(true);
+			Input.PressMouse(false);
+		}
 		EngineHost.Step();
 	}
 

@@ -41,10 +41,10 @@ public static class Shop
 		shop.freeCoinsBtn = Button("FreeCoinsButton", ui, E.IAP);
 		shop.uiLabel_CharcterPage = Label("CharacterPage", ui);
 		shop.uis_lockCharacter = Sprite<UISlicedSprite>("LockIcon", ui, "UI_lock");
-		shop.nextPageButton = Button("NextCharacterButton", ui);
+		shop.nextPageButton = Message(Button("NextCharacterButton", ui), shop.gameObject, "switchToNextCharacter");
 		shop.nextBtn = Sprite<UISlicedSprite>("NextArrow", shop.nextPageButton.transform, "UI_arrow_r");
 		shop.nextBtnColl = shop.nextPageButton.GetComponent<BoxCollider>();
-		shop.previousPageButton = Button("PreviousCharacterButton", ui);
+		shop.previousPageButton = Message(Button("PreviousCharacterButton", ui), shop.gameObject, "switchToPreviousCharacter");
 		shop.previousBtn = Sprite<UISlicedSprite>("PreviousArrow", shop.previousPageButton.transform, "UI_arrow_l");
 		shop.previousBtnColl = shop.previousPageButton.GetComponent<BoxCollider>();
 		shop.goBtn = Button("GoButton", ui, E.CharStoreToStart);
@@ -52,7 +52,7 @@ public static class Shop
 		shop.ui_Camera = Add<Camera>("CharacterStoreCamera", ui.parent);
 		shop.ui_CameraDetector = shop.ui_Camera.gameObject.AddComponent<UICamera>();
 		shop.shirtCamera = Add<UICamera>("ShirtCamera", ui.parent);
-		shop.ballMat = new Material("Ball");
+		shop.ballMat = gc.FootballPrefab.GetComponentInChildren<Renderer>(true).sharedMaterial;
 		shop.ballTex0 = Texture("Ball_0");
 		shop.ballTex20000 = Texture("Ball_20000");
 		shop.ballTex100000 = Texture("Ball_100000");
@@ -68,21 +68,23 @@ public static class Shop
 		shop.uis_upgrade = Sprite<UISlicedSprite>("PersonaliseBackground", personalise.transform, "UI_button");
 		GameObject panel = Obj("UpgradePanel", ui);
 		Tween<TweenScale>(panel).from = Vector3.zero;
+		UIButtonTween display = ButtonTween(personalise, panel), hide = ButtonTween(personalise, panel);
 		CharacterStoreUpgradeBtn upgrade = shop.characterStoreUpgradeBtn = personalise.AddComponent<CharacterStoreUpgradeBtn>();
-		upgrade.uiBtnTween_DisplayUpgrade = ButtonTween(personalise, panel);
-		upgrade.uiBtnTween_HideUpgrade = ButtonTween(personalise, panel);
+		upgrade.uiBtnTween_DisplayUpgrade = display;
+		upgrade.uiBtnTween_HideUpgrade = hide;
 		upgrade.uiBtnTween_HideUpgrade.playDirection = UIButtonTween.Direction.Reverse;
 		upgrade.scrollCamera = Add<Camera>("UpgradeScrollCamera", ui);
 
 		List<UpgradeBtnController> upgrades = new List<UpgradeBtnController>();
 		Transform gear = Obj("Gear", panel.transform).transform, shirts = Obj("Shirts", panel.transform).transform;
 		foreach (U type in new[] { U.Helmet, U.Boots, U.Shield, U.Default, U.Brazil, U.Germany, U.Spain, U.England })
-			upgrades.Add(Upgrade(type, type < U.Argentina ? gear : shirts, cam.camera, uiCam, avatars.ToArray()));
+			upgrades.Add(Upgrade(type, upgrades.Count, type < U.Argentina ? gear : shirts, cam.camera, uiCam, avatars.ToArray()));
 		shop.upgradeBtnController = upgrades.ToArray();
 		Transform balls = Obj("Balls", panel.transform).transform;
 		foreach (int score in new[] { 0, 20000, 100000 })
 		{
-			UpgradeBtnController ball = Obj("Ball_Btn_" + score, balls).AddComponent<UpgradeBtnController>();
+			UpgradeBtnController ball = Button("Ball_Btn_" + score, balls).AddComponent<UpgradeBtnController>();
+			Message(ball.gameObject, ball.gameObject, "ChangeBallTexture");
 			ball.utilityType = (U)System.Enum.Parse(typeof(U), "Ball" + score);
 			ball.mCam = cam.camera;
 			ball.UICam = uiCam;
@@ -114,6 +116,14 @@ public static class Shop
 		return t;
 	}
 
+	static GameObject Message(GameObject button, GameObject target, string functionName)
+	{
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = functionName;
+		return button;
+	}
+
 	static GameObject Lock(string name, Transform parent)
 	{
 		GameObject go = Sprite(name, parent, "UI_lock").gameObject;
@@ -121,18 +131,19 @@ public static class Shop
 		return go;
 	}
 
-	static UpgradeBtnController Upgrade(U type, Transform parent, Camera mainCam, Camera uiCam, SkinnedMeshRenderer[] avatars)
+	static UpgradeBtnController Upgrade(U type, int place, Transform parent, Camera mainCam, Camera uiCam, SkinnedMeshRenderer[] avatars)
 	{
 		string n = type.ToString();
 		UpgradeBtnController u = Obj((type < U.Argentina ? "Upgrade_" : "Shirt_") + n, parent).AddComponent<UpgradeBtnController>();
 		Transform t = u.transform;
 		u.utilityType = type;
 		Sprite<UISlicedSprite>("Light", Obj("BG", Obj("Enable_Btn", t).transform).transform, "UI_button_i");
-		Obj("Equip", t).AddComponent<BoxCollider>();
+		// the Equip toggles stand beyond the stage, where the store's camera sees them from every character
+		Obj(n + "Equip", t).AddComponent<BoxCollider>().transform.localPosition = new Vector3(51 + 2 * place, 0, 15);
 		u.uiLabel_ItemName = Label(n + "Name", t, n);
 		u.uiLabel_ItemLv = Label(n + "Level", t);
 		u.uiLabel_ItemOnOff = Label(n + "OnOff", t);
-		u.uiLabel_ItemPrice = Label(n + "Price", Obj(n + "PriceTag", t).transform);
+		u.uiLabel_ItemPrice = Label(n + "Price", Message(Button(n + "PriceTag", t), u.gameObject, "upgradeItem").transform);
 		u.uiLabel_InfoDesc = Label(n + "Info", t, "\n\n");
 		u.uiLabel_infoTitle = Label(n + "InfoTitle", t, n);
 		u.uis_ItemOnOff = Sprite<UISlicedSprite>(n + "OnOffSwitch", t, "UI_button_h_off");

@@ -132,42 +132,45 @@ public class MenuTests
 		Play.Start();
 		CharacterShopController shop = CharacterShopController.GetInstance();
 		string shown = Play.Do("menu GameController Add Coins", "menu GameController Add 100 Gems", "click CharacterStoreButton", "show");
-		Assert.Contains("TutorialPage1Text", shown);
+		Assert.Contains("TutorialPage1Text: Browse the team", shown);
 		Assert.Contains("TutorialPage2Text", Play.Do("click TutorialNextButton", "show"));
 		Play.Do("click TutorialNextButton");
 		Assert.False(PlayerData.isFirstTimeInCharStore);
 		Assert.False(shop.inTutorial);
 
-		shown = Play.Do("send CharacterShop switchToNextCharacter", "show", "click BuyCharacterButton");
+		shown = Play.Do("click NextCharacterButton", "show", "click BuyCharacterButton");
 		Assert.Contains("CharacterPage: 2/6", shown);
 		Assert.Contains("CharacterPrice: 15000", shown);
 		Assert.Equal(35000, PlayerData.currency);
 		Assert.True(PlayerData.getCharacterUnlocked("lizard"));
 		Assert.Equal("lizard", PlayerData.currentCharacter);
 
-		shown = Play.Do("click PersonaliseButton", "send Upgrade_Helmet upgradeItem", "send Upgrade_Helmet equipItem", "send Shirt_Brazil upgradeItem", "show");
+		shown = Play.Do("click PersonaliseButton", "wait 1", "click HelmetPriceTag", "click HelmetEquip", "click BrazilEquip", "show");
+		Assert.Equal("Brazil", UpgradeBtnController.characterShirtDict["lizard"]);
+		Assert.Equal("Default", PlayerData.GetCharacterShirt("lizard"));
+		Play.Do("click BrazilPriceTag");
 		Assert.Contains("Label: Hide", shown);
 		Assert.Contains("HelmetLevel: Lv 01", shown);
 		Assert.Contains("HelmetOnOff: On", shown);
 		Assert.Equal(35000 - 3000 - 3000, PlayerData.currency);
 		Assert.True(PlayerData.isUtilsHelmetEquipied);
 		Assert.Equal("Brazil", PlayerData.GetCharacterShirt("lizard"));
-		Assert.Contains("HelmetOnOff: Off", Play.Do("send Upgrade_Helmet equipItem", "show"));
+		Assert.Contains("HelmetOnOff: Off", Play.Do("click HelmetEquip", "show"));
 		Assert.Contains("Label: Personalise", Play.Do("click PersonaliseButton", "show"));
 
-		shown = Play.Do("send CharacterShop switchToNextCharacter", "show", "send CharacterShop switchToNextCharacter", "click BuyCharacterButton");
+		shown = Play.Do("click NextCharacterButton", "show", "click NextCharacterButton", "click BuyCharacterButton");
 		Assert.Contains("LockBootsText: Max Lv", shown);
 		Assert.Equal(70, PlayerData.gems);
 		Assert.Equal("panda", PlayerData.currentCharacter);
-		shown = Play.Do("send CharacterShop switchToNextCharacter", "click BuyCharacterButton", "wait 0.2", "show", "click PopUpOkButton");
+		shown = Play.Do("click NextCharacterButton", "click BuyCharacterButton", "wait 0.2", "show", "click PopUpOkButton");
 		Assert.Contains("CharacterPrice: $0.99", shown);
 		Assert.Contains("PopUpText: Purchase Failed", shown);
 		Assert.False(PlayerData.getCharacterUnlocked("penguin_xmas"));
-		Assert.Contains("CharacterPage: 4/6", Play.Do("send CharacterShop switchToPreviousCharacter", "show"));
+		Assert.Contains("CharacterPage: 4/6", Play.Do("click PreviousCharacterButton", "show"));
 
 		PlayerData.highestScore = 25000;
-		Play.Do("send Ball_Btn_20000 ChangeBallTexture", "send Ball_Btn_100000 ChangeBallTexture");
-		Assert.Equal("Ball_20000", shop.ballMat.mainTexture.name);
+		Play.Do("click Ball_Btn_20000", "click Ball_Btn_100000");
+		Assert.Equal("Ball_20000", GameController.GetInstance().playerHolder.GetComponent<PlayerMovement>().football.GetComponentInChildren<Renderer>().sharedMaterial.mainTexture.name);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in of the NGUI toolkit: UISlider, UICheckbox, UICamera, UIDraggableCamera, UIDragCamera.
+// Stand-in of the NGUI toolkit: UISlider, UICheckbox, UIButtonMessage, UICamera, UIDraggableCamera, UIDragCamera.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,6 +40,17 @@ public class UICheckbox : MonoBehaviour
 	void OnClick()
 	{
 		if (enabled) isChecked = !isChecked;
+	}
+}
+
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		if (enabled) target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
