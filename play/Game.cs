@@ -150,9 +150,14 @@ public static class Game
 
 	public static void Click(GameObject go)
 	{
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		// NGUI reaches a button through its collider: a disabled one takes no tap
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box == null || box.enabled)
+		{
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
 		if (Camera.main != null)
 		{
 			Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);

@@ -138,7 +138,7 @@ public class MenuTests
 		Assert.False(PlayerData.isFirstTimeInCharStore);
 		Assert.False(shop.inTutorial);
 
-		shown = Play.Do("click NextCharacterButton", "show", "click BuyCharacterButton");
+		shown = Play.Do("click PreviousCharacterButton", "click NextCharacterButton", "show", "click BuyCharacterButton");
 		Assert.Contains("CharacterPage: 2/6", shown);
 		Assert.Contains("CharacterPrice: 15000", shown);
 		Assert.Equal(35000, PlayerData.currency);
