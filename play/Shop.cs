@@ -151,8 +151,9 @@ public static class Shop
 		u.uis_upgradeIcon = Sprite<UISlicedSprite>(n + "UpgradeIcon", t, "UI_upgrade");
 		u.uis_coinsIcon = Sprite<UISlicedSprite>(n + "CoinIcon", t, "UI_icon_l");
 		u.uis_InfoIcon = Sprite<UISlicedSprite>(n + "InfoIcon", t, "UI_button_n_off");
+		Message(u.uis_InfoIcon.gameObject, u.gameObject, "showInfoDesc").AddComponent<BoxCollider>();
 		u.infoDescBox = Sprite<UISlicedSprite>(n + "InfoBox", t, "UI_box");
-		u.infoCancelBox = Obj(n + "InfoCancel", t).AddComponent<BoxCollider>();
+		u.infoCancelBox = Message(Obj(n + "InfoCancel", t), u.gameObject, "showInfoDesc").AddComponent<BoxCollider>();
 		u.itemIconName = type < U.Argentina ? new[] { n + "_0", n + "_1", n + "_2", n + "_3", n + "_4", n + "_5" } : new[] { "shirt_" + n, "shirt_" + n + "_owned" };
 		u.mCam = mainCam;
 		u.UICam = uiCam;

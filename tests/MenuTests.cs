@@ -156,6 +156,8 @@ public class MenuTests
 		Assert.True(PlayerData.isUtilsHelmetEquipied);
 		Assert.Equal("Brazil", PlayerData.GetCharacterShirt("lizard"));
 		Assert.Contains("HelmetOnOff: Off", Play.Do("click HelmetEquip", "show"));
+		Assert.Contains("BrazilInfo: Appearances:5 times", Play.Do("click BrazilInfoIcon", "show"));
+		Assert.DoesNotContain("BrazilInfo:", Play.Do("click BrazilInfoCancel", "show"));
 		Assert.Contains("Label: Personalise", Play.Do("click PersonaliseButton", "show"));
 
 		shown = Play.Do("click NextCharacterButton", "show", "click NextCharacterButton", "click BuyCharacterButton");
