@@ -68,6 +68,7 @@ public static class Shop
 		shop.uis_upgrade = Sprite<UISlicedSprite>("PersonaliseBackground", personalise.transform, "UI_button");
 		GameObject panel = Obj("UpgradePanel", ui);
 		Tween<TweenScale>(panel).from = Vector3.zero;
+		// the panel's tweens come before the button: a click plays the one enabled, then the button swaps which one is
 		UIButtonTween display = ButtonTween(personalise, panel), hide = ButtonTween(personalise, panel);
 		CharacterStoreUpgradeBtn upgrade = shop.characterStoreUpgradeBtn = personalise.AddComponent<CharacterStoreUpgradeBtn>();
 		upgrade.uiBtnTween_DisplayUpgrade = display;
