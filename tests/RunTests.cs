@@ -95,6 +95,20 @@ public class RunTests
 			Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
 			language.updateLanguage();
 			Assert.Equal("English", Localization.instance.currentLanguage);
+
+			string cargo = System.IO.Path.Combine(AppContext.BaseDirectory, "cargo.txt");
+			string prices = System.IO.File.ReadAllText(cargo);
+			try
+			{
+				System.IO.File.WriteAllText(cargo, prices.Replace("character\tlizard\tCoins\t15000\n", ""));
+				Play.Start();
+				Assert.Equal(30000, GameCharSceneSetting.GetGameCharSceneSetting().PricingMaps["rabbit"].price);
+				Assert.Equal("English", Localization.instance.currentLanguage);
+			}
+			finally
+			{
+				System.IO.File.WriteAllText(cargo, prices);
+			}
 		}
 		finally
 		{
@@ -241,8 +255,9 @@ public class RunTests
 		string shown = Play.Do("show");
 		Assert.Matches("energy: 4  stamina: 9[0-9]\\.[0-9]", shown);
 		Assert.Matches("ahead I_Tile\\+Stamina ", shown);
+		GC._CurrentStamina = 50f;
 		RunOnto(cell, 0.6f);
-		Assert.True(GC._CurrentStamina > stamina);
+		Assert.InRange(GC._CurrentStamina, 51f, 55f);
 
 		GC._CurrentStamina = 0.2f;
 		Die(R.noStamina);

@@ -333,6 +333,45 @@ public class SmallComponentTests
 		Assert.Equal(1000f, pool.items[1].prefabInstance.transform.position.y);
 	}
 
+	// The handlers on the static events and the SDK's callbacks that belong to a destroyed object.
+	static List<string> DeadListeners()
+	{
+		List<string> dead = new List<string>();
+		foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				object value = field.GetValue(null);
+				IEnumerable<object> targets = value is Delegate d ? d.GetInvocationList().Select(h => h.Target)
+					: value is System.Collections.IList list ? list.Cast<object>() : Enumerable.Empty<object>();
+				foreach (object target in targets)
+					if (target is UnityEngine.Object o && o == null)
+						dead.Add(type.Name + "." + field.Name + " -> " + target.GetType().Name + " " + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(target));
+			}
+		return dead;
+	}
+
+	[Fact]
+	public void AReloadedGameSceneLeavesNoDestroyedListenerBehind()
+	{
+		Play.Start();
+		PlayerData.energy = 0;
+		Play.Do("click PlayButton", "click CloseAddEnergyButton");
+		PlayerData.energy = 5;
+		Play.Do("click PlayButton", "wait 1.5", "click OptionsButton");
+		StaticModel_PoolItem bomb = BombsController.GetInstance().fetchTile(RoadCell.cellType.I_Tile);
+		bomb.SetRenderers(bomb.prefabInstance, true);
+		PowerupsController.GetInstance().placePowerup(PowerupsController.PowerupType.Magnet, Vector3.zero);
+		Play.Do("wait 0.1");
+		Assert.NotNull(Active<BombController>(b => true));
+		Assert.NotNull(Active<PowerupController>(p => true));
+
+		List<string> dead = DeadListeners();
+		Application.LoadLevel(InitScene.GameSceneName);
+		Play.Do("wait 0.1");
+		Assert.Empty(DeadListeners().Except(dead));
+		Assert.Contains("state: startMenu", Play.Do("slider SoundSlider 0.5", "show"));
+	}
+
 	[Fact]
 	public void BombsAndPowerupsTurnWhileVisible()
 	{

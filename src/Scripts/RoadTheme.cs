@@ -456,10 +456,6 @@ void Start ()
         _tilesSwitch.initialise(poolInstanceCount, tileSwitch);
         yield return new WaitForEndOfFrame();
 
-        _tilesSwitch = new StaticModel_Pool();
-        _tilesSwitch.initialise(poolInstanceCount, tileSwitch);
-        yield return new WaitForEndOfFrame();
-
         _tilesTunnel = new StaticModel_Pool();
         _tilesTunnel.initialise(poolInstanceCount, tileTunnel);
         yield return new WaitForEndOfFrame();

@@ -69,6 +69,8 @@ public class GameCharSceneSetting : MonoBehaviour {
 		Hashtable charHash = cargoHash["character"] as Hashtable;
 		foreach (CharPricingInfo info in tmp.charPricing) {
 			Hashtable hash = charHash[info.charType] as Hashtable;
+			if(hash == null)
+				continue;
 			string currency = hash["currency"] as string;
 			int price = System.Convert.ToInt32(hash["price"]);
 			Debug.Log(price);
@@ -305,6 +307,7 @@ public class GameCharSceneSetting : MonoBehaviour {
 				maps.Add(new UtilMapping(StoreUtil.UtilityType.Ahead1000,CurrencyType.Coin,2000));
 				maps.Add(new UtilMapping(StoreUtil.UtilityType.Ahead2500,CurrencyType.Coin,20000));
 				maps.Add(new UtilMapping(StoreUtil.UtilityType.Ahead2500,CurrencyType.Gem,2));
+				maps.Add(new UtilMapping(StoreUtil.UtilityType.Resurrect,CurrencyType.Gem,3));
 				info.utilMappings = maps.ToArray();
 			}
 

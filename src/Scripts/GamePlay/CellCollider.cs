@@ -189,9 +189,9 @@ public class CellCollider : MonoBehaviour {
                     && pm.tilt - _playerRadiusX >= leftSide && pm.tilt + _playerRadiusX <= rightSide) {
                     // Are we in the edge check state?
                     if (pm.tilt + _playerRadiusX <= leftSide + lean2EdgeWidth || pm.tilt - _playerRadiusX >= rightSide - lean2EdgeWidth) {
-                        if (!_hasStumbled1) {
+                        if (!_hasStumbled2) {
                             // Do a stumble
-                            _hasStumbled1 = true;
+                            _hasStumbled2 = true;
                             result = PlayerController.playerCollisionResult.noLeanStumble;
                         }
                     }

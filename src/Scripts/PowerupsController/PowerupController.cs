@@ -28,6 +28,12 @@ public class PowerupController : MonoBehaviour
 		audio.volume = PlayerData.settingsSoundVolume;
 	}
 
+	void OnDestroy()
+	{
+		PlayerController.PlayerEvent -= playerEvent;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
+	}
+
 	void onSoundVolumeChanged(float v)
 	{
 		audio.volume = v;

@@ -35,6 +35,7 @@ class CageController : MonoBehaviour {
 	{
 		GameController.OnGameStateChanged -= HandleGameControllerOnGameStateChanged;
 		PlayerController.OnStartAnimation -= onPlayerStartedAnimation;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
 	}
 	
 	private float _globalAudioVolume;
@@ -77,7 +78,7 @@ class CageController : MonoBehaviour {
 	
 	void onSoundVolumeChanged (float v)
 	{
-		audio.volume = _globalAudioVolume  = v;
+		audio.volume = audio_player.volume = _globalAudioVolume  = v;
 		
 	}
 

@@ -7,6 +7,10 @@ public class BombController : MonoBehaviour {
         PlayerController.PlayerEvent += playerEvent;
         audio.volume = PlayerData.settingsSoundVolume;
     }
+
+    void OnDestroy() {
+        PlayerController.PlayerEvent -= playerEvent;
+    }
     
     void Update () {
         if (renderer.isVisible) {

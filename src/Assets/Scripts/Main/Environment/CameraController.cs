@@ -284,6 +284,7 @@ public class CameraController : MonoBehaviour {
 				if(_cameraMode == cameraMode.game)
 				{
 					_damp = damp_RUN;
+					_damp_ROTATE = damp_RUN;
 				}
 				else if(_cameraMode == cameraMode.characterStore)
 				{
@@ -307,7 +308,7 @@ public class CameraController : MonoBehaviour {
 				}
 
 				transform.position = Vector3.Slerp(transform.position, _anchor.transform.position, Time.deltaTime * _damp);
-				transform.rotation = Quaternion.Slerp(transform.rotation, _anchor.transform.rotation, Time.deltaTime * _damp);
+				transform.rotation = Quaternion.Slerp(transform.rotation, _anchor.transform.rotation, Time.deltaTime * _damp_ROTATE);
 			}
 			else
 			{
@@ -396,7 +397,7 @@ public class CameraController : MonoBehaviour {
 		{
 			for(int i=0; i<4; i++)
 			{
-				if(RoadController.GetInstance().roadThemes[0].t_skybox != null)
+				if(RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox != null)
 				{
 					_skybox.material.SetTexture(shaderFaceParams[i],RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox);
 				}

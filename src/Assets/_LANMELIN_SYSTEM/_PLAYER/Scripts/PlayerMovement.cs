@@ -347,8 +347,13 @@ public class PlayerMovement : MonoBehaviour {
 		this._positionLastFrame = transform.position;
 	}
 
+	void OnDestroy() {
+		UnHook();
+	}
+
 	public void UnHook() {
 		InputController.InputEvent -= InputEvent;
+		PlayerController.OnBoostStarted -= onBoostStarted;
 	}
 
 	
@@ -526,9 +531,9 @@ public class PlayerMovement : MonoBehaviour {
             int randomRunIndex = Random.Range(0, playerControllerList[0].clipsDuck.Count);
             foreach (PlayerController c in playerControllerList)
 			{
-				c.currentAction = PlayerAction.sliding;
 				if (c.currentAction != PlayerAction.dead && c.currentAction != PlayerAction.dying)
 				{
+					c.currentAction = PlayerAction.sliding;
 					if (!isBoosting)
 					{
 						List<AnimationClip> clips = new List<AnimationClip>();

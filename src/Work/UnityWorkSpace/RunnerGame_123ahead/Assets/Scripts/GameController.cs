@@ -906,7 +906,7 @@ public class GameController : MonoBehaviour {
 				break;
 			case gameState.startMenu:
 				Localization localization = Localization.instance;
-				float conDate = (float)(TimeManager.GetCurrentDateTime() - DateTime.Parse(PlayerData.firstTimeLoginDate)).TotalSeconds;
+				float conDate = (float)(TimeManager.GetCurrentDateTime() - DateTime.Parse(PlayerData.firstTimeLoginDate, System.Globalization.CultureInfo.InvariantCulture)).TotalSeconds;
 				if(conDate > 0 && conDate < 177280f)
 				{
 					EtceteraAndroid.showAlert2(localization.Get(AppConfigController.GetCurrentAppConfig().quitAppTitle),
@@ -1120,6 +1120,7 @@ public class GameController : MonoBehaviour {
 					Debug.LogWarning("added stamina: " + value);
 					float newStamina = _currentStamina + value;
 					_CurrentStamina = Mathf.Clamp(newStamina, _currentStamina, GlobalSettings.GetInstance().staminaPerGame);
+					break;
 				}
 			}
 		}
@@ -1209,7 +1210,7 @@ public class GameController : MonoBehaviour {
 		_AchievedMissionCount = currentMultiplier;
 		_dieCount = 0;
 		_CurrentCoins = 0;
-		_currentGems = 0;
+		_CurrentGems = 0;
 		_CurrentScore = 0;
 		_CurrentStamina = GlobalSettings.GetInstance().staminaPerGame;
 		_CurrentDistanceRun = 0;
@@ -1575,6 +1576,8 @@ public class GameController : MonoBehaviour {
 			SetGUIStates();
 			break;
 		case GuiEvents.GuiEventType.ToPreviousState:
+			if(_previousIAPRoutineState.Count == 0)
+				_previousIAPRoutineState.Add(gameState.startMenu);
 			if(_previousIAPRoutineState[_previousIAPRoutineState.Count-1] == gameState.startMenu )
 			{
 				FlurryController.LogEvent("@ IAP Back Title Screen");
@@ -1600,6 +1603,12 @@ public class GameController : MonoBehaviour {
 				guiEvent(GuiEvents.GuiEventType.GameOver);
 				
 				_previousIAPRoutineState.RemoveAt(Mathf.Max(_previousIAPRoutineState.Count-1,0));
+			}
+			else
+			{
+				changeGameState(_previousIAPRoutineState[_previousIAPRoutineState.Count-1]);
+				SetGUIStates();
+				_previousIAPRoutineState.RemoveAt(_previousIAPRoutineState.Count-1);
 			}
 			break;
 		case GuiEvents.GuiEventType.DailyBonus:
@@ -1732,7 +1741,7 @@ public class GameController : MonoBehaviour {
 
 	private string getDeathReasonDescriptionKey()
 	{
-		int randomInt = UnityEngine.Random.Range(1,4);
+		int randomInt = UnityEngine.Random.Range(1,5);
 
 		switch(playerHolder.GetComponent<PlayerMovement>().deathReason)
 		{
@@ -2389,8 +2398,10 @@ public class GameController : MonoBehaviour {
 			ConsumablePackageMapping mappingdata = null;
 			for(int i=0;i<GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().consumablePackageMappings.Length;++i)
 			{
+				if(GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().consumablePackageMappings[i].type != CurrencyType.Gem)
+					continue;
 				mappingdata = GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().consumablePackageMappings[i];
-				if(mappingdata.type == CurrencyType.Gem && mappingdata.quantity >= diff)
+				if(mappingdata.quantity >= diff)
 					break;
 			}
 
