@@ -12,8 +12,8 @@ public static class Program
 		{
 			if (args[i] == "--prefs" && i + 1 < args.Length)
 				prefs = args[++i];
-			else if (args[i] == "--seed" && i + 1 < args.Length)
-				seed = int.Parse(args[++i]);
+			else if (args[i] == "--seed" && i + 1 < args.Length && int.TryParse(args[i + 1], out seed))
+				i++;
 			else if (args[i] == "--stamina")
 				GameScene.checkStamina = true;
 			else

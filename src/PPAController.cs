@@ -41,11 +41,11 @@ public class PPAController : MonoBehaviour {
     {
         if (PlayerData.firstTimeLoginDate == string.Empty)
         {
-            PlayerData.firstTimeLoginDate = System.DateTime.Now.ToString();
+            PlayerData.firstTimeLoginDate = System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         int timeGap = 86400; //24*60*60
-        System.TimeSpan t = TimeManager.GetCurrentDateTime() - System.DateTime.Parse(PlayerData.firstTimeLoginDate);
+        System.TimeSpan t = TimeManager.GetCurrentDateTime() - System.DateTime.Parse(PlayerData.firstTimeLoginDate, System.Globalization.CultureInfo.InvariantCulture);
         float diffenceTime = (float)t.TotalSeconds;
 
         if (diffenceTime >= timeGap && diffenceTime < timeGap * 2)

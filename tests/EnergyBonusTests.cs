@@ -20,6 +20,10 @@ public class EnergyBonusTests
 		Assert.Contains("state: IAP", shown);
 		Assert.Contains("PopUpText: Purchase Failed", shown);
 		Assert.Equal(0, PlayerData.currency);
+		// back from the purchase screen to the page it was opened from, or to the title
+		Assert.Contains("state: startMenu", Play.Do("click IAPBackButton", "show"));
+		Assert.Contains("state: options", Play.Do("click OptionsButton", "send GameController guiEvent IAP", "click IAPBackButton", "show"));
+		Assert.Contains("state: startMenu", Play.Do("click OptionsBackButton", "send GameController changeGameState IAP", "click IAPBackButton", "show"));
 
 		Muneris.Muneris.DeliverProductMessage(Paid("Coins", 30000));
 		Assert.Contains("PopUpText: You've received 30000 Coins! / Thanks", Play.Do("show", "click PopUpOkButton"));
@@ -67,7 +71,7 @@ public class EnergyBonusTests
 		Assert.Contains("Stamp1Mark", shown);
 		Assert.Equal(1, PlayerData.numCollectedStamp);
 		double ahead = (DateTime.Parse(PlayerData.nextCollectStampTime) - TimeManager.GetCurrentDateTime()).TotalSeconds;
-		Assert.InRange(ahead, 88000, 88640);
+		Assert.InRange(ahead, 86000, 86400);
 
 		Play.Do("click CloseDailyBonusButton", "click DailyBonusButton", "wait 1");
 		Assert.Equal(1, PlayerData.numCollectedStamp);

@@ -58,6 +58,7 @@ public class MenuTests
 		shown = Play.Do("click ReportNextButton", "click GameOverMainMenuButton", "click MissionsButton", "show");
 		Assert.Contains("state: missions", shown);
 		Assert.Equal(29, Count(shown, "MissionName:"));
+		Assert.Equal(29, Count(Play.Do("send MissionsScreen initMissionPage", "show"), "MissionName:"));
 		Assert.Contains("MissionDescription: Run 500 meters", shown);
 		Assert.Equal(done.Count, Count(shown, "MissionDone: done"));
 	}

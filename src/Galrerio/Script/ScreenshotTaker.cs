@@ -22,11 +22,11 @@ public class ScreenshotTaker : MonoBehaviour {
 	{
 	  System.DateTime datetime = System.DateTime.Now;
 	  string s = datetime.Year.ToString("D4") 
-	  			+ System.DateTime.Now.Month.ToString("D2")
-	  			+ System.DateTime.Now.Day.ToString("D2")
-	  			+ System.DateTime.Now.Hour.ToString("D2")
-	  			+ System.DateTime.Now.Minute.ToString("D2")
-	  			+ System.DateTime.Now.Second.ToString("D2");
+	  			+ datetime.Month.ToString("D2")
+	  			+ datetime.Day.ToString("D2")
+	  			+ datetime.Hour.ToString("D2")
+	  			+ datetime.Minute.ToString("D2")
+	  			+ datetime.Second.ToString("D2");
 
 	  Debug.Log(s);
 	  Application.CaptureScreenshot("Screenshot/Screenshot_"+ s + ".png", 4);

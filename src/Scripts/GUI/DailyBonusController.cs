@@ -102,7 +102,7 @@ public class DailyBonusController : MonoBehaviour {
     }
 
     void addStamp() {
-        PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(88640).ToString();
+        PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(86400).ToString();
         PlayerData.numCollectedStamp = Math.Min(PlayerData.numCollectedStamp + 1, 3);
         initDailyBonusPage();
         checkBonus();

@@ -38,6 +38,10 @@ public class GameSettingsBtn : MonoBehaviour, Muneris.IMunerisCallback,  IFacebo
         }
     }
 
+    void OnDestroy() {
+        Muneris.Muneris.RemoveCallback(this);
+    }
+
     private void OnEnable()
     {
         //set the value of the sound effects

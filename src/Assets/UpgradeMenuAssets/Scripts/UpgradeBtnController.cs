@@ -508,6 +508,7 @@ public class UpgradeBtnController : MonoBehaviour {
 			{
 				uiLabel_InfoDesc.text += s + "\n";
 			}
+			uiLabel_InfoDesc.text = uiLabel_InfoDesc.text.TrimEnd('\n');
 		}
 	}
 

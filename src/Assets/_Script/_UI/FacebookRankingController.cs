@@ -28,6 +28,7 @@ public class FacebookRankingController : MonoBehaviour, IMunerisCallback,IFacebo
 
 	void OnDestroy(){
 		removeListener();	
+		Muneris.Muneris.RemoveCallback(this);
 	}
 
 	void Init(){
@@ -133,6 +134,7 @@ public class FacebookRankingController : MonoBehaviour, IMunerisCallback,IFacebo
 	
 	void resetFBFDScore(){
 		for( int x = _go_GenedBtn.Count - 1 ; x >= 0 ; x -- ){
+			Destroy(_go_GenedBtn[x].GetComponent<FacebookBtnInfo>().uiTexture_UserPic.material);
 			Destroy(_go_GenedBtn[x]);
 			_go_GenedBtn.RemoveAt(x);
 			if(_facebookUserMap.ContainsKey(_scoreInfo[x].fbID)){

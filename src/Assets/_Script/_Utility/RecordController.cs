@@ -51,7 +51,7 @@ class RecordController : MonoBehaviour
         if(uploadButton != null)
             uploadButton.SetActive(false);
     }
-    void Destroy(){
+    void OnDestroy(){
          GameController.OnPrepareRun -= new System.Action(onPrepareRun);
         GameController.OnGameStateChanged -= new System.Action<GameController.gameState,GameController.gameState>(HandleOnGameStateChanged);
     }

@@ -76,6 +76,8 @@ public class ChangeUIAtlas : MonoBehaviour {
 		
 		for(int i = 0;i < buffer.Length; i++)
 		{
+			if(buffer[i].atlas == null)
+				continue;
 			if(!atlasMaps.ContainsKey(buffer[i].atlas.name))
 			{
 				atlasMaps.Add(buffer[i].atlas.name, 0);
@@ -97,6 +99,8 @@ public class ChangeUIAtlas : MonoBehaviour {
 		
 		for(int i = 0;i < buffer.Length; i++)
 		{
+			if(buffer[i].font == null)
+				continue;
 			if(!fontMaps.ContainsKey(buffer[i].font.name))
 			{
 				fontMaps.Add(buffer[i].font.name, 0);

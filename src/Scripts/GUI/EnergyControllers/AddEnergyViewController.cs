@@ -8,6 +8,10 @@ public class AddEnergyViewController : MonoBehaviour {
         ResetCounter(PlayerData.energy);
     }
 
+    void OnDestroy(){
+        PlayerData.OnEnergyChanged -= ResetCounter;
+    }
+
     void ResetCounter(int c){
         int energy = c;
 

@@ -15,6 +15,10 @@ public class EnergyViewController : MonoBehaviour {
         setElements(_cachedEnergy);
     }
 
+    void OnDestroy(){
+		PlayerData.OnEnergyChanged -= setElements;
+    }
+
 	void setElements(int energy){
 		_cachedEnergy = energy;
 		ResetCounter(_cachedEnergy);

@@ -121,6 +121,7 @@ public class InGameTutorController : MonoBehaviour {
                 _UILocalizeWithFont_tutorialDescSwipe.key = _inGameTutorData[i].descriptionKey;
                 _UILocalizeWithFont_tutorialDescSwipe.Localize();
 
+                CancelInvoke("disableTutor");
                 if (i == 4)
                 {
                     Invoke("disableTutor", 5);

@@ -63,6 +63,7 @@ public class MissionsController : MonoBehaviour
 	void OnDestroy()
 	{
 		removeListeners();
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
 	}
 
 	// Use this for initialization

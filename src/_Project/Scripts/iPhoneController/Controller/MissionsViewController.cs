@@ -31,6 +31,7 @@ public class MissionsViewController : MonoBehaviour
 	
 	void getMissionList()
 	{
+		_missionsList.Clear();
 		for(int i = 0; i < (int)MissionsController.MissionList.NONE; i++)
 		{
 			if(MissionsController.getMissionInfo( (MissionsController.MissionList)i) == "?") 
