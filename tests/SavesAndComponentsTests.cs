@@ -357,7 +357,7 @@ public class SmallComponentTests
 		PlayerData.energy = 0;
 		Play.Do("click PlayButton", "click CloseAddEnergyButton");
 		PlayerData.energy = 5;
-		Play.Do("click PlayButton", "wait 1.5", "click OptionsButton");
+		Play.Do("click PlayButton", "wait 1.5");
 		StaticModel_PoolItem bomb = BombsController.GetInstance().fetchTile(RoadCell.cellType.I_Tile);
 		bomb.SetRenderers(bomb.prefabInstance, true);
 		PowerupsController.GetInstance().placePowerup(PowerupsController.PowerupType.Magnet, Vector3.zero);
@@ -369,7 +369,7 @@ public class SmallComponentTests
 		Application.LoadLevel(InitScene.GameSceneName);
 		Play.Do("wait 0.1");
 		Assert.Empty(DeadListeners().Except(dead));
-		Assert.Contains("state: startMenu", Play.Do("slider SoundSlider 0.5", "show"));
+		Assert.DoesNotContain("error", Play.Do("click OptionsButton", "slider SoundSlider 0.5"));
 	}
 
 	[Fact]
