@@ -10,6 +10,6 @@ public class PoolEffect : Pool {
 	/// <param name="effwrap">Effect wrapper.</param>
 	public void release(object effwrap) {
 		
-		base.release(_items.Find(x=>(int)(((EffectWrapper)x).prefabInstance.name.GetHashCode())==(int)(((EffectWrapper)effwrap).prefabInstance.name.GetHashCode())));
+		base.release(_items.Find(x=>((EffectWrapper)x).prefabInstance.name.GetHashCode()==((EffectWrapper)effwrap).prefabInstance.name.GetHashCode()));
 	}
 }
