@@ -189,7 +189,7 @@ public class PlayerMovement : MonoBehaviour {
             for (int i = 0; i < list.Length; i++)
             {
                 Transform t = list[i].transform;
-                t.position = new Vector3(0f, 0.8f, (-3f) + (1000f * ((float)i)));
+                t.position = new Vector3(0f, 0.8f, (-3f) + (1000f * i));
             }
         }
 
