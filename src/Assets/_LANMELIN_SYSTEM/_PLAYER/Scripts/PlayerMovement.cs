@@ -714,8 +714,6 @@ public class PlayerMovement : MonoBehaviour {
     public PlayerController GetActivePlayerController()
     {
         List<PlayerController> playerList = (new List<PlayerController>(transform.GetComponentsInChildren<PlayerController>()));
-        PlayerController p = playerList.Find(x => x.detectDeath == true);
-
-        return p;
+        return playerList.Find(x => x.detectDeath == true);
     }
 }
