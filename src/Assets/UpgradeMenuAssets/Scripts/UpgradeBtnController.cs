@@ -593,11 +593,11 @@ public class UpgradeBtnController : MonoBehaviour {
 		{
 			clickPos = Input.mousePosition;
 
-			isNeedCheck = RaycastAlvanoButton();
+			isNeedCheck = RaycastEquipButton();
 		}
 		if( isNeedCheck && Input.GetMouseButtonUp(0) )
 		{
-			if( RaycastAlvanoButton() && Vector3.Distance(Input.mousePosition,clickPos) <= 5f )
+			if( RaycastEquipButton() && Vector3.Distance(Input.mousePosition,clickPos) <= 5f )
 			{
 				if( !isGear )
 					TestAlvanoKit( PlayerData.currentCharacter );
@@ -609,7 +609,7 @@ public class UpgradeBtnController : MonoBehaviour {
 		}
 	}
 
-	bool RaycastAlvanoButton()
+	bool RaycastEquipButton()
 	{
 		RaycastHit hitInfo;
 		int mask = 1<<LayerMask.NameToLayer("UI_STORE_CHAR");
