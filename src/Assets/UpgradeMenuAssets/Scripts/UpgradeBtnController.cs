@@ -338,8 +338,8 @@ public class UpgradeBtnController : MonoBehaviour {
 			uiLabel_ItemPrice.text=currentMapping.cost.ToString("#,##0");
 			uis_upgradeIcon.enabled=true;
 			uis_coinsIcon.enabled=true;
-			uis_coinsIcon.spriteName=((int)currentMapping.currency==0)?spriteName_coin:spriteName_gem;
-			uis_coinsIcon.transform.localScale=((int)currentMapping.currency==0)?spriteScale_coin:spriteScale_gem;
+			uis_coinsIcon.spriteName=(currentMapping.currency==CurrencyType.Coin)?spriteName_coin:spriteName_gem;
+			uis_coinsIcon.transform.localScale=(currentMapping.currency==CurrencyType.Coin)?spriteScale_coin:spriteScale_gem;
 
 			if( !isGear )
 			{
