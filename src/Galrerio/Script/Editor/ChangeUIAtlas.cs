@@ -24,7 +24,7 @@ public class ChangeUIAtlas : MonoBehaviour {
 	{
 		UISprite[] buffer = (UISprite[])FindObjectsOfType(typeof(UISprite));
 		int hasAltas = 0;
-		int notUsingAtlas = 0;
+		int usingAtlas = 0;
 		Debug.Log("Total Sprite:" + buffer.Length);
 		
 		for(int i = 0;i < buffer.Length; i++)
@@ -32,14 +32,14 @@ public class ChangeUIAtlas : MonoBehaviour {
 			if(buffer[i].atlas == atlasClass.from)
 			{
 				buffer[i].atlas = atlasClass.to;
-				notUsingAtlas++;	
+				usingAtlas++;	
 			}
 			else
 			{
 				hasAltas++;
 			}
 		}
-		Debug.Log("Using Target Atlas:" + notUsingAtlas);
+		Debug.Log("Using Target Atlas:" + usingAtlas);
 		Debug.Log("Not using Target Atlas:" + hasAltas);
 	}
 	
@@ -49,7 +49,7 @@ public class ChangeUIAtlas : MonoBehaviour {
 		UILabel[] buffer = (UILabel[])FindObjectsOfType(typeof(UILabel));
 		
 		int hasFont = 0;
-		int notUsingFont = 0;
+		int usingFont = 0;
 		Debug.Log("Total Font:" + buffer.Length);
 		
 		for(int i = 0;i < buffer.Length; i++)
@@ -57,14 +57,14 @@ public class ChangeUIAtlas : MonoBehaviour {
 			if(buffer[i].font == fontClass.from)
 			{
 				buffer[i].font = fontClass.to;
-				notUsingFont++;	
+				usingFont++;	
 			}
 			else
 			{
 				hasFont++;
 			}
 		}
-		Debug.Log("Using Target Font:" + notUsingFont);
+		Debug.Log("Using Target Font:" + usingFont);
 		Debug.Log("Not using Target Font:" + hasFont);
 	}
 	
