@@ -1358,8 +1358,7 @@ public static class PlayerData
 
 	public static int GetNumCharacterUsed(string playerCharacter)
 	{
-		int numCharacterUsed = PlayerPrefs.HasKey("numCharacterUsedInGame_" + playerCharacter) ? int.Parse(Decrypt(PlayerPrefs.GetString("numCharacterUsedInGame_" + playerCharacter))) : 0;
-		return numCharacterUsed;
+		return PlayerPrefs.HasKey("numCharacterUsedInGame_" + playerCharacter) ? int.Parse(Decrypt(PlayerPrefs.GetString("numCharacterUsedInGame_" + playerCharacter))) : 0;
 	}
 
 	//////////////////////////////////////////////////////////////////////////
