@@ -208,7 +208,7 @@ public class CameraController : MonoBehaviour {
 			{
 				float f_damp = 0;
 
-				if((int)GameCharSceneSetting.GetGameCharSceneSetting().getGameSeriesType() == 0)
+				if(GameCharSceneSetting.GetGameCharSceneSetting().getGameSeriesType() == GameSeries.Soccer_Run)
 				{
 					f_damp = 10;
 				}
@@ -490,7 +490,7 @@ public class CameraController : MonoBehaviour {
 		{
 			float f_damp = 0;
 
-			if((int)GameCharSceneSetting.GetGameCharSceneSetting().getGameSeriesType() == 0)
+			if(GameCharSceneSetting.GetGameCharSceneSetting().getGameSeriesType() == GameSeries.Soccer_Run)
 			{
 				f_damp = 10;
 			}
