@@ -177,7 +177,7 @@ public class UpgradeBtnController : MonoBehaviour {
 			if( utilityType >= UtilityType.Argentina )
 			{
 				uiLabel_ItemPrice.transform.parent.gameObject.SetActive(false);
-				TestAlvanoKit( PlayerData.currentCharacter );
+				TryOnTeamKit( PlayerData.currentCharacter );
 			}
 			return true;
 		}else{
@@ -532,7 +532,7 @@ public class UpgradeBtnController : MonoBehaviour {
 	}
 	
 
-	public void TestAlvanoKit(string character)
+	public void TryOnTeamKit(string character)
 	{
 		if( isGear )
 			return;
@@ -600,7 +600,7 @@ public class UpgradeBtnController : MonoBehaviour {
 			if( RaycastEquipButton() && Vector3.Distance(Input.mousePosition,clickPos) <= 5f )
 			{
 				if( !isGear )
-					TestAlvanoKit( PlayerData.currentCharacter );
+					TryOnTeamKit( PlayerData.currentCharacter );
 				else
 					equipItem();
 			}

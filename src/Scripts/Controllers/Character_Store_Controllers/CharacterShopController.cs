@@ -348,7 +348,7 @@ public class CharacterShopController : MonoBehaviour
 			{
 				if(upgradeBtn.team == PlayerData.GetCharacterShirt(shopCharacter.name))
 				{
-					upgradeBtn.TestAlvanoKit(shopCharacter.name);
+					upgradeBtn.TryOnTeamKit(shopCharacter.name);
 					
 					if(!UpgradeBtnController.characterShirtDict.ContainsKey(shopCharacter.name))
 					{
