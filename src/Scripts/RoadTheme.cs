@@ -281,8 +281,7 @@ void Start ()
 
 	public StaticModel_PoolItem fetchArch()
 	{
-		StaticModel_PoolItem arch = (StaticModel_PoolItem)_decoArches.fetch();
-		return arch;
+		return (StaticModel_PoolItem)_decoArches.fetch();
 	}
 
 	public StaticModel_PoolItem fetchDeco( int poolIndex )
