@@ -520,9 +520,7 @@ public class PowerupsController : MonoBehaviour
 			return null;
 		}
 		
-		StaticModel_PoolItem poolItem = (StaticModel_PoolItem)pool.fetch();
-
-		return poolItem;
+		return (StaticModel_PoolItem)pool.fetch();
     }
 
 	private StaticModel_Pool getPool(RoadCell.cellType cellType)
