@@ -180,7 +180,7 @@ public class PlayerMovement : MonoBehaviour {
 
         if (gameController.currentGameState == GameController.gameState.opening || gameController.currentGameState == GameController.gameState.playing)
         {
-            list[0].transform.localPosition = new Vector3(0, 0f, 0-0);
+            list[0].transform.localPosition = new Vector3(0, 0f, 0);
             list[1].transform.localPosition = new Vector3(-0.15f, 0f, -0.35f);
             list[2].transform.localPosition = new Vector3(0.1f, 0f, -0.50f);
         }
